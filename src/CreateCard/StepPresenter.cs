@@ -1,0 +1,45 @@
+using System.Linq;
+using Common;
+using UniRx;
+using Unity.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+// ReSharper disable once CheckNamespace
+
+namespace CreateCard
+{
+    /// <summary>
+    /// Shows the heading for the current step.
+    /// </summary>
+    public class StepPresenter : MonoBehaviour
+    {
+        private Text _text;
+
+        private void Awake()
+        {
+            _text = gameObject.Descendants().First(x => x.name == "Text").GetComponent<Text>();
+
+            StateModel.State.Subscribe(_ => { UpdateUi(); }).AddTo(this);
+        }
+
+        private void UpdateUi()
+        {
+            switch (StateModel.State.Value)
+            {
+                case State.Menu:
+                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetPicture1");
+                    break;
+                // Photo, voice and confirm states share the second-step text.
+                case State.TakePhoto:
+                case State.TakeVoice:
+                case State.ConfirmVoice:
+                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetSound2");
+                    break;
+                case State.InputText:
+                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetSentence");
+                    break;
+            }
+        }
+    }
+}
