@@ -1,0 +1,101 @@
+// Stand-in for UniRx: ReactiveCollection, a list that tells of adds, removes, moves, clears and
+// count changes, with its event types.
+using System.Collections.ObjectModel;
+
+namespace UniRx
+{
+    public struct CollectionAddEvent<T>
+    {
+        public CollectionAddEvent(int index, T value)
+        {
+            Index = index;
+            Value = value;
+        }
+
+        public int Index { get; }
+        public T Value { get; }
+    }
+
+    public struct CollectionRemoveEvent<T>
+    {
+        public CollectionRemoveEvent(int index, T value)
+        {
+            Index = index;
+            Value = value;
+        }
+
+        public int Index { get; }
+        public T Value { get; }
+    }
+
+    public struct CollectionMoveEvent<T>
+    {
+        public CollectionMoveEvent(int oldIndex, int newIndex, T value)
+        {
+            OldIndex = oldIndex;
+            NewIndex = newIndex;
+            Value = value;
+        }
+
+        public int OldIndex { get; }
+        public int NewIndex { get; }
+        public T Value { get; }
+    }
+
+    /// <summary>Each event is raised after the list has changed.</summary>
+    public class ReactiveCollection<T> : Collection<T>
+    {
+        private readonly Subject<CollectionAddEvent<T>> _add = new Subject<CollectionAddEvent<T>>();
+        private readonly Subject<CollectionRemoveEvent<T>> _remove = new Subject<CollectionRemoveEvent<T>>();
+        private readonly Subject<CollectionMoveEvent<T>> _move = new Subject<CollectionMoveEvent<T>>();
+        private readonly Subject<Unit> _reset = new Subject<Unit>();
+        private readonly Subject<int> _countChanged = new Subject<int>();
+
+        public void Move(int oldIndex, int newIndex)
+        {
+            var item = this[oldIndex];
+            base.RemoveItem(oldIndex);
+            base.InsertItem(newIndex, item);
+            _move.OnNext(new CollectionMoveEvent<T>(oldIndex, newIndex, item));
+        }
+
+        protected override void InsertItem(int index, T item)
+        {
+            base.InsertItem(index, item);
+            _add.OnNext(new CollectionAddEvent<T>(index, item));
+            _countChanged.OnNext(Count);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            var item = this[index];
+            base.RemoveItem(index);
+            _remove.OnNext(new CollectionRemoveEvent<T>(index, item));
+            _countChanged.OnNext(Count);
+        }
+
+        /// <summary>Clear raises the reset event, and a count change if there were items.</summary>
+        protected override void ClearItems()
+        {
+            var hadItems = Count > 0;
+            base.ClearItems();
+            _reset.OnNext(Unit.Default);
+            if (hadItems) _countChanged.OnNext(Count);
+        }
+
+        public IObservable<CollectionAddEvent<T>> ObserveAdd() => _add;
+        public IObservable<CollectionRemoveEvent<T>> ObserveRemove() => _remove;
+        public IObservable<CollectionMoveEvent<T>> ObserveMove() => _move;
+        public IObservable<Unit> ObserveReset() => _reset;
+
+        public IObservable<int> ObserveCountChanged(bool notifyCurrentCount = false)
+        {
+            if (!notifyCurrentCount) return _countChanged;
+            return new AnonymousObservable<int>(observer =>
+            {
+                observer.OnNext(Count);
+                return _countChanged.Subscribe(observer);
+            });
+        }
+    }
+}
