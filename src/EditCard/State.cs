@@ -1,0 +1,8 @@
+namespace EditCard
+{
+    public enum State
+    {
+        Top,
+        Confirmation,
+    }
+}

@@ -1,0 +1,9 @@
+namespace Main
+{
+    public enum State
+    {
+        All,
+        Deck,
+        Credits,
+    }
+}
