@@ -171,7 +171,7 @@ public static class Host
 
     private static bool Pressable(GameObject go) => go.GetComponent<Button>() != null || go.GetComponent<MetaGesture>() != null;
 
-    /// <summary>The visible objects with what they show, grouped under the canvas's parts.</summary>
+    /// <summary>The visible objects with what they show, grouped under the canvas's parts; a blank line ends it.</summary>
     public static string Screen()
     {
         var screen = new StringBuilder("== " + _scene + " ==\n");
@@ -182,7 +182,7 @@ public static class Host
             var own = Label(part);
             if (lines.Length > 0 || own.Length > 0) screen.Append(part.name + own + "\n" + lines);
         }
-        return screen.ToString();
+        return screen.Append('\n').ToString();
     }
 
     /// <summary>Inside a button or card only the buttons are listed, since its texts are on its own line.</summary>

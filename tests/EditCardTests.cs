@@ -1,0 +1,89 @@
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using Xunit;
+using static App;
+
+public class EditCardTests
+{
+    private static readonly string[] ToEditCard = [.. ToSettings, "click EditCardButton"];
+
+    [Fact]
+    public void OwnCardsAreListedBehindTheCreateTileAndSpeakTheirVoice()
+    {
+        using var app = new App();
+        app.Seed(2);
+        var screens = app.Run([.. ToEditCard, "click Own 1"]);
+        Assert.Equal(new[] { "Create", "Own 0", "Own 1" }, Part(screens[3], "Cards"));
+        Assert.Contains("play: own1 (1.00s)", screens[4]);
+    }
+
+    [Fact]
+    public void DeletingAsksFirstThenTakesTheCardOutOfEveryListAndItsFiles()
+    {
+        using var app = new App();
+        app.Seed(2, inDeckAndHistory: true);
+        var screens = app.Run([.. ToEditCard, "click Own 0/CancelButton", "click Close", "click Own 0/CancelButton", "click Delete"]);
+        Assert.Equal(new[] { "Delete this card?", "Own 0", "Delete", "Close" }, Part(screens[4], "DeleteConfirmation"));
+        Assert.DoesNotContain("DeleteConfirmation", screens[5]);
+        Assert.Equal(new[] { "Create", "Own 0", "Own 1" }, Part(screens[5], "Cards"));
+        Assert.Equal(new[] { "Create", "Own 1" }, Part(screens[7], "Cards"));
+        Assert.False(File.Exists(Path.Combine(app.Data, "own0.png")) || File.Exists(Path.Combine(app.Data, "own0.mp3")));
+        Assert.True(File.Exists(Path.Combine(app.Data, "own1.png")));
+        Assert.DoesNotContain("own0", File.ReadAllText(Path.Combine(app.Data, "PlayerData.json")));
+        Assert.Equal(new[] { "Own 1", "Water", "Give me", "Toilet", "I want to go" }, Part(app.Run()[0], "Deck"));
+    }
+
+    [Fact]
+    public void TheCreateTileOpensCreateCardWhileFewerThanThreeOwnCards()
+    {
+        using var app = new App();
+        app.Seed(2);
+        Assert.Contains("== CreateCard ==", app.Run([.. ToEditCard, "click Create"])[4]);
+    }
+
+    [Fact]
+    public void TheFourthCardNeedsThePurchaseBehindTheGateAndTheStoreAnswersUnpaid()
+    {
+        using var app = new App();
+        app.Seed(3);
+        using var session = app.Start();
+        foreach (var command in ToEditCard) session.Do(command);
+        Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
+        Assert.Contains("Button1 \"Yes\"", session.Do("key escape"));
+        Assert.DoesNotContain("Dialog", session.Do("click No"));
+        session.Do("click Create");
+        Assert.Contains("QuestionText", session.Do("click Yes"));
+        var closed = session.Do("key escape");
+        Assert.Contains("== EditCard ==", closed);
+        Assert.DoesNotContain("QuestionText", closed);
+        session.Do("click Create");
+        var wrong = Answer(session, session.Do("click Yes"), right: false);
+        Assert.DoesNotContain("QuestionText", wrong);
+        Assert.DoesNotContain("store:", wrong);
+        session.Do("click Create");
+        Assert.Contains("store: unlock unpaid", Answer(session, session.Do("click Yes"), right: true));
+        Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
+        session.Do("click No");
+        Assert.Contains("== Settings ==", session.Do("key escape"));
+    }
+
+    /// <summary>Clicks the gate's right answer to its question, or a wrong one.</summary>
+    private static string Answer(Session session, string gate, bool right)
+    {
+        var question = Regex.Match(gate, "\"(\\d) x (\\d) = \\?\"");
+        var product = (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString();
+        var button = Regex.Matches(gate, "(Answer\\d) \"(\\d+)\"").First(m => (m.Groups[2].Value == product) == right);
+        return session.Do("click " + button.Groups[1].Value);
+    }
+
+    [Fact]
+    public void AtAHundredCardsTheTileIsDisabledWithItsNotice()
+    {
+        using var app = new App();
+        app.Seed(100);
+        var screen = app.Run(ToEditCard)[3];
+        Assert.Contains("CardUI \"Create\" [button, disabled]", screen);
+        Assert.Contains("Text \"You can make up to 100 cards.\"", screen);
+    }
+}
