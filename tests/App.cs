@@ -91,6 +91,14 @@ public sealed class App : IDisposable
             .Select(l => Regex.Match(l, "\"(.*)\"").Groups[1].Value).Where(t => t.Length > 0).ToArray();
     }
 
+    /// <summary>The calculator gate's button with the right answer to its question, or one with a wrong answer.</summary>
+    public static string AnswerButton(string gate, bool right)
+    {
+        var question = Regex.Match(gate, "\"(\\d) x (\\d) = \\?\"");
+        var product = (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString();
+        return Regex.Matches(gate, "(Answer\\d) \"(\\d+)\"").First(m => (m.Groups[2].Value == product) == right).Groups[1].Value;
+    }
+
     /// <summary>Opens Settings as a user does, holding the settings button.</summary>
     public static readonly string[] ToSettings = { "press SettingsButton", "wait 3" };
 

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
 using Xunit;
 using static App;
 
@@ -58,23 +57,14 @@ public class EditCardTests
         Assert.Contains("== EditCard ==", closed);
         Assert.DoesNotContain("QuestionText", closed);
         session.Do("click Create");
-        var wrong = Answer(session, session.Do("click Yes"), right: false);
+        var wrong = session.Do("click " + AnswerButton(session.Do("click Yes"), right: false));
         Assert.DoesNotContain("QuestionText", wrong);
         Assert.DoesNotContain("store:", wrong);
         session.Do("click Create");
-        Assert.Contains("store: unlock unpaid", Answer(session, session.Do("click Yes"), right: true));
+        Assert.Contains("store: unlock unpaid", session.Do("click " + AnswerButton(session.Do("click Yes"), right: true)));
         Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
         session.Do("click No");
         Assert.Contains("== Settings ==", session.Do("key escape"));
-    }
-
-    /// <summary>Clicks the gate's right answer to its question, or a wrong one.</summary>
-    private static string Answer(Session session, string gate, bool right)
-    {
-        var question = Regex.Match(gate, "\"(\\d) x (\\d) = \\?\"");
-        var product = (int.Parse(question.Groups[1].Value) * int.Parse(question.Groups[2].Value)).ToString();
-        var button = Regex.Matches(gate, "(Answer\\d) \"(\\d+)\"").First(m => (m.Groups[2].Value == product) == right);
-        return session.Do("click " + button.Groups[1].Value);
     }
 
     [Fact]

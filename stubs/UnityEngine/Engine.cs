@@ -47,7 +47,8 @@ namespace UnityEngine
                 b.Started = true;
                 Safely(() => b.Send("Start"));
             }
-            foreach (var b in Behaviours().Where(b => b.Started && b.Has("Update")))
+            // What is enabled during this Update has its first Update in the next frame.
+            foreach (var b in Behaviours().Where(b => b.Started && b.isActiveAndEnabled && b.Has("Update")).ToList())
                 if (!b.IsDestroyed && b.isActiveAndEnabled) Safely(() => b.Send("Update"));
             foreach (var c in Coroutines.Where(c => !c.AtEndOfFrame).ToList()) Step(c);
             foreach (var hook in Updated?.GetInvocationList() ?? Array.Empty<Delegate>()) Safely((Action)hook);

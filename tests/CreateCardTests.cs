@@ -1,0 +1,76 @@
+using System;
+using System.IO;
+using System.Linq;
+using Xunit;
+using static App;
+
+public class CreateCardTests
+{
+    private static readonly string[] ToCreateCard = [.. ToSettings, "click EditCardButton", "click Create"];
+
+    [Fact]
+    public void ACameraPhotoARecordedVoiceAndASentenceMakeTheFirstOwnCard()
+    {
+        using var app = new App();
+        var screens = app.Run([.. ToCreateCard, "click Take a photo", "click ShutterButton", "click MicButton", "wait 1", "click MicButton",
+            "click ConfirmVoice/PlayButton", "click OkButton", "type InputField My dog", "click Finish", "click My dog"]);
+        Assert.Equal(new[] { "1. Choose a picture" }, Part(screens[4], "Step"));
+        Assert.Contains("PhotoStep (theme)\n  VoiceStep (gray)", screens[4]);
+        Assert.Contains("WebCamImage [picture 640x480]", screens[5]);
+        Assert.Contains("play: Camera", screens[6]);
+        Assert.Equal(new[] { "2. Record a voice", "✓" }, Part(screens[6], "Step"));
+        Assert.Contains("MicButton \"Stop\" [button] (red)", screens[7]);
+        Assert.Contains("AgainButton", screens[9]);
+        Assert.Contains("play: tmp (1.4", screens[10]);
+        Assert.Equal(new[] { "3. Write a sentence", "✓", "✓" }, Part(screens[11], "Step"));
+        Assert.Contains("saved", screens[13]);
+        Assert.Equal(new[] { "Create", "My dog" }, Part(screens[13], "Cards"));
+        Assert.Equal(3, Directory.GetFiles(app.Data).Length);
+        Assert.Matches("play: [0-9a-f-]{36} \\(1.4", screens[14]);
+    }
+
+    [Fact]
+    public void AChosenPhotoIsTheBundledPictureAndTheVoiceStopsAtFiveSecondsScaledToItsPeak()
+    {
+        using var app = new App();
+        var screens = app.Run([.. ToCreateCard, "click Choose a photo", "click MicButton", "wait 2", "wait 3", "click Again"]);
+        var picture = File.ReadAllBytes(Path.Combine(app.Cache, "tempImage"));
+        Assert.Equal(8, picture[19]);
+        Assert.Contains("VoiceSlider [slider 0.90]", screens[6]);
+        Assert.Contains("VoiceSlider [slider 0.50]", screens[7]);
+        Assert.Contains("ConfirmVoice", screens[8]);
+        var voice = File.ReadAllBytes(Path.Combine(app.Cache, "temp.mp3"));
+        var samples = Enumerable.Range(0, voice.Length / 4).Select(i => BitConverter.ToSingle(voice, i * 4)).ToArray();
+        Assert.InRange(samples.Length, 5 * 16000 - 700, 5 * 16000);
+        Assert.InRange(samples.Max(), 0.975f, 0.981f);
+        Assert.Contains("== CreateCard ==\nCancelButton", screens[9]);
+        Assert.Contains("TakeVoice", screens[9]);
+    }
+
+    [Fact]
+    public void TheFinishButtonShowsOnlyWhileTheSentenceIsNotEmpty()
+    {
+        using var app = new App();
+        var screens = app.Run([.. ToCreateCard, "click Choose a photo", "click MicButton", "click MicButton", "click OkButton",
+            "type InputField Hi", "type InputField"]);
+        Assert.Contains("InputField [field \"\"]", screens[8]);
+        Assert.DoesNotContain("FinishButton", screens[8]);
+        Assert.Contains("FinishButton \"Finish\" [button]", screens[9]);
+        Assert.DoesNotContain("FinishButton", screens[10]);
+    }
+
+    [Fact]
+    public void CancelLeavesFromTheMenuAndAsksFirstElsewhereWhileBackReturnsToTheMenu()
+    {
+        using var app = new App();
+        var screens = app.Run([.. ToCreateCard, "click CancelButton", "click Create", "click Choose a photo", "click CancelButton",
+            "click Keep", "click BackButton", "click Choose a photo", "key escape", "click Discard"]);
+        Assert.Contains("== EditCard ==", screens[5]);
+        Assert.Equal(new[] { "Discard this card?", "Discard", "Keep" }, Part(screens[8], "DeleteConfirmation"));
+        Assert.Contains("== CreateCard ==", screens[9]);
+        Assert.DoesNotContain("DeleteConfirmation", screens[9]);
+        Assert.Contains("GoToTakePhotoButton", screens[10]);
+        Assert.Contains("DeleteConfirmation", screens[12]);
+        Assert.Equal(new[] { "Create" }, Part(screens[13], "Cards"));
+    }
+}
