@@ -170,20 +170,24 @@ namespace UnityEngine
 
         public static string ToJson(object obj) => JsonSerializer.Serialize(obj, obj.GetType(), Options);
 
+        /// <summary>The public and [SerializeField] instance fields, the base classes' too.</summary>
+        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (f.IsPublic || f.GetCustomAttribute<SerializeField>() != null) yield return f;
+        }
+
         private static void Fields(JsonTypeInfo info)
         {
             if (info.Kind != JsonTypeInfoKind.Object) return;
             info.Properties.Clear();
-            for (var t = info.Type; t != null && t != typeof(object); t = t.BaseType)
+            foreach (var f in SerializedFields(info.Type))
             {
-                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-                    var p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
-                    p.Get = f.GetValue;
-                    p.Set = f.SetValue;
-                    info.Properties.Add(p);
-                }
+                var p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+                p.Get = f.GetValue;
+                p.Set = f.SetValue;
+                info.Properties.Add(p);
             }
             var ctor = info.Type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, Type.EmptyTypes);
             info.CreateObject ??= ctor != null ? () => ctor.Invoke(null) : () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(info.Type);

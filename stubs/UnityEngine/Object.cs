@@ -114,6 +114,10 @@ namespace UnityEngine
         {
             var component = (Component)Activator.CreateInstance(type, true);
             component.gameObject = this;
+            // Serialized strings start empty, as Unity deserializes them.
+            if (component is MonoBehaviour)
+                foreach (var f in JsonUtility.SerializedFields(type).Where(f => f.FieldType == typeof(string) && f.GetValue(component) == null))
+                    f.SetValue(component, "");
             Components.Add(component);
             Engine.Added(component);
             return component;
