@@ -121,6 +121,8 @@ namespace CreateCard {
 			OriginalCardManager.WriteAllBytes(samples);
 
 			StateModel.State.Value = State.ConfirmVoice;
+			// A recording that ran its full time ends here too, so Again starts a new one.
+			MicModel.IsTakingVoice.Value = false;
 		}
 
 		private void PlayVoice() {
