@@ -1,4 +1,5 @@
 using System;
+using System.Buffers.Binary;
 using System.IO;
 using System.Linq;
 using Xunit;
@@ -8,34 +9,38 @@ public class CreateCardTests
 {
     private static readonly string[] ToCreateCard = [.. ToSettings, "click EditCardButton", "click Create"];
 
+    /// <summary>The width in the header of the photo being made.</summary>
+    private static int PictureWidth(App app) => BinaryPrimitives.ReadInt32BigEndian(File.ReadAllBytes(Path.Combine(app.Cache, "tempImage")).AsSpan(16));
+
     [Fact]
     public void ACameraPhotoARecordedVoiceAndASentenceMakeTheFirstOwnCard()
     {
         using var app = new App();
+        app.Seed(1);
         var screens = app.Run([.. ToCreateCard, "click Take a photo", "click ShutterButton", "click MicButton", "wait 1", "click MicButton",
             "click ConfirmVoice/PlayButton", "click OkButton", "type InputField My dog", "click Finish", "click My dog"]);
         Assert.Equal(new[] { "1. Choose a picture" }, Part(screens[4], "Step"));
         Assert.Contains("PhotoStep (theme)\n  VoiceStep (gray)", screens[4]);
         Assert.Contains("WebCamImage [picture 640x480]", screens[5]);
         Assert.Contains("play: Camera", screens[6]);
+        Assert.Equal(300, PictureWidth(app));
         Assert.Equal(new[] { "2. Record a voice", "✓" }, Part(screens[6], "Step"));
         Assert.Contains("MicButton \"Stop\" [button] (red)", screens[7]);
         Assert.Contains("AgainButton", screens[9]);
         Assert.Contains("play: tmp (1.4", screens[10]);
         Assert.Equal(new[] { "3. Write a sentence", "✓", "✓" }, Part(screens[11], "Step"));
         Assert.Contains("saved", screens[13]);
-        Assert.Equal(new[] { "Create", "My dog" }, Part(screens[13], "Cards"));
-        Assert.Equal(3, Directory.GetFiles(app.Data).Length);
+        Assert.Equal(new[] { "Create", "My dog", "Own 0" }, Part(screens[13], "Cards"));
+        Assert.Equal(5, Directory.GetFiles(app.Data).Length);
         Assert.Matches("play: [0-9a-f-]{36} \\(1.4", screens[14]);
     }
 
     [Fact]
-    public void AChosenPhotoIsTheBundledPictureAndTheVoiceStopsAtFiveSecondsScaledToItsPeak()
+    public void AChosenPhotoIsTheBundledPictureAndTheVoiceStopsAtFiveSecondsScaledToItsPeakThenAgainRecordsAnew()
     {
         using var app = new App();
-        var screens = app.Run([.. ToCreateCard, "click Choose a photo", "click MicButton", "wait 2", "wait 3", "click Again"]);
-        var picture = File.ReadAllBytes(Path.Combine(app.Cache, "tempImage"));
-        Assert.Equal(8, picture[19]);
+        var screens = app.Run([.. ToCreateCard, "click Choose a photo", "click MicButton", "wait 2", "wait 3", "click Again", "click MicButton"]);
+        Assert.Equal(8, PictureWidth(app));
         Assert.Contains("VoiceSlider [slider 0.90]", screens[6]);
         Assert.Contains("VoiceSlider [slider 0.50]", screens[7]);
         Assert.Contains("ConfirmVoice", screens[8]);
@@ -43,8 +48,9 @@ public class CreateCardTests
         var samples = Enumerable.Range(0, voice.Length / 4).Select(i => BitConverter.ToSingle(voice, i * 4)).ToArray();
         Assert.InRange(samples.Length, 5 * 16000 - 700, 5 * 16000);
         Assert.InRange(samples.Max(), 0.975f, 0.981f);
-        Assert.Contains("== CreateCard ==\nCancelButton", screens[9]);
-        Assert.Contains("TakeVoice", screens[9]);
+        Assert.Contains("MicButton \"Record\" [button] (orange)", screens[9]);
+        Assert.Contains("MicButton \"Stop\" [button] (red)", screens[10]);
+        Assert.Contains("VoiceSlider [slider 0.90]", screens[10]);
     }
 
     [Fact]

@@ -22,11 +22,14 @@ public class EditCardTests
     {
         using var app = new App();
         app.Seed(2, inDeckAndHistory: true);
-        var screens = app.Run([.. ToEditCard, "click Own 0/CancelButton", "click Close", "click Own 0/CancelButton", "click Delete"]);
+        var screens = app.Run([.. ToEditCard, "click Own 0/CancelButton", "click Close", "click Own 0/CancelButton", "key escape",
+            "click Own 0/CancelButton", "click Delete"]);
         Assert.Equal(new[] { "Delete this card?", "Own 0", "Delete", "Close" }, Part(screens[4], "DeleteConfirmation"));
         Assert.DoesNotContain("DeleteConfirmation", screens[5]);
         Assert.Equal(new[] { "Create", "Own 0", "Own 1" }, Part(screens[5], "Cards"));
-        Assert.Equal(new[] { "Create", "Own 1" }, Part(screens[7], "Cards"));
+        Assert.Contains("== EditCard ==", screens[7]);
+        Assert.DoesNotContain("DeleteConfirmation", screens[7]);
+        Assert.Equal(new[] { "Create", "Own 1" }, Part(screens[9], "Cards"));
         Assert.False(File.Exists(Path.Combine(app.Data, "own0.png")) || File.Exists(Path.Combine(app.Data, "own0.mp3")));
         Assert.True(File.Exists(Path.Combine(app.Data, "own1.png")));
         Assert.DoesNotContain("own0", File.ReadAllText(Path.Combine(app.Data, "PlayerData.json")));
@@ -56,6 +59,9 @@ public class EditCardTests
         var closed = session.Do("key escape");
         Assert.Contains("== EditCard ==", closed);
         Assert.DoesNotContain("QuestionText", closed);
+        session.Do("click Create");
+        session.Do("click Yes");
+        Assert.DoesNotContain("QuestionText", session.Do("click CalculatorLock/CancelButton"));
         session.Do("click Create");
         var wrong = session.Do("click " + AnswerButton(session.Do("click Yes"), right: false));
         Assert.DoesNotContain("QuestionText", wrong);

@@ -23,12 +23,12 @@ public class MainBoardTests
     public void ATappedCardSpeaksAndJoinsTheTrayOfThreeAndTheHistory()
     {
         using var app = new App();
-        var screens = app.Run(["tap Water", "tap Toilet", "tap Give me", "tap I want to go", .. AllCategories]);
+        var screens = app.Run("tap Water", "tap Toilet", "tap Give me", "tap I want to go");
         Assert.Contains("play: Sounds/Voice/enus/water", screens[1]);
         Assert.Equal(new[] { "Water" }, Part(screens[1], "BigCards"));
         Assert.Contains("play: Sounds/Voice/enus/wantToGo", screens[4]);
         Assert.Equal(new[] { "Water", "Toilet", "Give me" }, Part(screens[4], "BigCards"));
-        Assert.Equal(new[] { "Give me", "Toilet", "Water" }, Part(screens[^1], "Deck"));
+        Assert.Equal(new[] { "Give me", "Toilet", "Water" }, Part(app.Run(AllCategories)[^1], "Deck"));
     }
 
     [Fact]

@@ -26,6 +26,7 @@ public class SettingsTests
         Assert.Contains("ChangeLanguageButton \"日本語\"", screens[6]);
         Assert.DoesNotContain("LanguageButton \"", screens[6].Replace("ChangeLanguageButton", ""));
         Assert.Contains("play: Sounds/Voice/jajp/water", screens[8]);
+        Assert.Contains("play: Sounds/Voice/jajp/water", app.Run("tap Water")[1]);
     }
 
     [Fact]
