@@ -41,8 +41,6 @@ namespace UnityEngine
         /// <summary>The screen is blank, so nothing is read.</summary>
         public void ReadPixels(Rect source, int destX, int destY) { }
 
-        public void Apply() { }
-
         /// <summary>A valid greyscale PNG of this size, all black.</summary>
         public byte[] EncodeToPNG()
         {
@@ -215,8 +213,6 @@ namespace UnityEngine
         public const int Rate = 16000;
         private static bool _recording;
 
-        public static string[] devices => new[] { "Microphone" };
-
         public static void GetDeviceCaps(string deviceName, out int minFreq, out int maxFreq) => minFreq = maxFreq = Rate;
 
         public static AudioClip Start(string deviceName, bool loop, int lengthSec, int frequency)
@@ -238,8 +234,6 @@ namespace UnityEngine
 
         /// <summary>Above 0 as soon as recording starts, since callers wait for the first sample.</summary>
         public static int GetPosition(string deviceName) => _recording ? 1 : 0;
-
-        public static bool IsRecording(string deviceName) => _recording;
 
         public static void End(string deviceName) => _recording = false;
     }

@@ -97,7 +97,6 @@ namespace UnityEngine
 
         public Transform transform => (Transform)Components[0];
         public GameObject gameObject => this;
-        public bool activeSelf => _activeSelf;
         public bool activeInHierarchy => _activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
         public void SetActive(bool value)
@@ -226,6 +225,5 @@ namespace UnityEngine
 
         public void StopCoroutine(IEnumerator routine) => Engine.Coroutines.RemoveAll(c => c.Routine == routine);
         public void StopCoroutine(Coroutine coroutine) => Engine.Coroutines.Remove(coroutine);
-        public void StopAllCoroutines() => Engine.Coroutines.RemoveAll(c => c.Owner == this);
     }
 }
