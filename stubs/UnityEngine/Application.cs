@@ -103,7 +103,7 @@ namespace UnityEngine
 
     /// <summary>
     /// A prefab layout: one object a line, indented two spaces a level, "Name: Component ... key=value".
-    /// Keys: size=w,h; pos=x,y; active=false; Component.field=value (a child's name for a component field).
+    /// Keys: size=w,h; pos=x,y; Component.field=name (the component of that type on the named object).
     /// </summary>
     internal static class Layout
     {
@@ -127,7 +127,6 @@ namespace UnityEngine
                     if (kv.Length == 1) go.AddComponent(ComponentType(token));
                     else if (kv[0] == "size") ((RectTransform)go.transform).sizeDelta = Vector(kv[1]);
                     else if (kv[0] == "pos") go.transform.localPosition = Vector(kv[1]);
-                    else if (kv[0] == "active") go.SetActive(bool.Parse(kv[1]));
                     else fields.Add((go, kv[0], kv[1]));
                 }
             }
@@ -136,9 +135,7 @@ namespace UnityEngine
                 var split = key.LastIndexOf('.');
                 var component = go.GetComponent(ComponentType(key.Substring(0, split)));
                 var field = component.GetType().GetField(key.Substring(split + 1), BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                field.SetValue(component, typeof(Component).IsAssignableFrom(field.FieldType)
-                    ? stack[0].transform.SelfAndDescendants().First(t => t.name == value).gameObject.GetComponent(field.FieldType)
-                    : Convert.ChangeType(value, field.FieldType, CultureInfo.InvariantCulture));
+                field.SetValue(component, stack[0].transform.SelfAndDescendants().First(t => t.name == value).gameObject.GetComponent(field.FieldType));
             }
             return stack[0];
         });

@@ -41,9 +41,9 @@ namespace UnityEngine
             Keys.UnionWith(NextKeys);
             NextKeys.Clear();
 
-            foreach (var b in Behaviours().Where(b => b.Awoken && !b.Started && b.isActiveAndEnabled))
+            foreach (var b in Behaviours())
             {
-                if (b.IsDestroyed || !b.isActiveAndEnabled) continue;
+                if (!b.Awoken || b.Started || b.IsDestroyed || !b.isActiveAndEnabled) continue;
                 b.Started = true;
                 Safely(() => b.Send("Start"));
             }

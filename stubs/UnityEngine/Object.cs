@@ -127,24 +127,9 @@ namespace UnityEngine
         public T GetComponentInChildren<T>() => transform.GetComponentInChildren<T>();
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 
-        /// <summary>An active object by name, or by a path of names from a root.</summary>
-        public static GameObject Find(string name)
-        {
-            var parts = name.Trim('/').Split('/');
-            foreach (var root in Engine.Objects.Where(g => g.transform.parent == null && g.activeInHierarchy))
-            {
-                if (parts.Length == 1)
-                {
-                    var found = root.transform.SelfAndDescendants().FirstOrDefault(t => t.name == name && t.gameObject.activeInHierarchy);
-                    if (found != null) return found.gameObject;
-                    continue;
-                }
-                Transform at = root.name == parts[0] ? root.transform : null;
-                for (var i = 1; at != null && i < parts.Length; i++) at = at.Find(parts[i]);
-                if (at != null && at.gameObject.activeInHierarchy) return at.gameObject;
-            }
-            return null;
-        }
+        /// <summary>An active object by name.</summary>
+        public static GameObject Find(string name) =>
+            Engine.Objects.FirstOrDefault(g => g.name == name && g.activeInHierarchy);
     }
 
     public class Component : Object

@@ -62,8 +62,6 @@ namespace UnityEngine
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
 
-        public Transform Find(string childName) => Children.FirstOrDefault(c => c.name == childName);
-
         public new T GetComponentInChildren<T>() =>
             SelfAndDescendants().Where(t => t.gameObject.activeInHierarchy)
                 .Select(t => t.gameObject.GetComponent<T>()).FirstOrDefault(c => c != null);
