@@ -24,7 +24,7 @@ public static class Program
         string line;
         while ((line = Console.ReadLine()) != null)
         {
-            if (line.Trim().Length == 0 || line.TrimStart().StartsWith("#")) continue;
+            if (line.Trim().Length == 0) continue;
             if (line.Trim() == "quit") break;
             Console.WriteLine("> " + line.Trim());
             Host.Do(line.Trim());
