@@ -4,43 +4,11 @@ using System.Collections.ObjectModel;
 
 namespace UniRx
 {
-    public struct CollectionAddEvent<T>
-    {
-        public CollectionAddEvent(int index, T value)
-        {
-            Index = index;
-            Value = value;
-        }
+    public readonly record struct CollectionAddEvent<T>(int Index, T Value);
 
-        public int Index { get; }
-        public T Value { get; }
-    }
+    public readonly record struct CollectionRemoveEvent<T>(int Index, T Value);
 
-    public struct CollectionRemoveEvent<T>
-    {
-        public CollectionRemoveEvent(int index, T value)
-        {
-            Index = index;
-            Value = value;
-        }
-
-        public int Index { get; }
-        public T Value { get; }
-    }
-
-    public struct CollectionMoveEvent<T>
-    {
-        public CollectionMoveEvent(int oldIndex, int newIndex, T value)
-        {
-            OldIndex = oldIndex;
-            NewIndex = newIndex;
-            Value = value;
-        }
-
-        public int OldIndex { get; }
-        public int NewIndex { get; }
-        public T Value { get; }
-    }
+    public readonly record struct CollectionMoveEvent<T>(int OldIndex, int NewIndex, T Value);
 
     /// <summary>Each event is raised after the list has changed.</summary>
     public class ReactiveCollection<T> : Collection<T>

@@ -71,19 +71,16 @@ namespace UniRx
 
     public class BoolReactiveProperty : ReactiveProperty<bool>
     {
-        public BoolReactiveProperty() { }
         public BoolReactiveProperty(bool initialValue) : base(initialValue) { }
     }
 
     public class FloatReactiveProperty : ReactiveProperty<float>
     {
-        public FloatReactiveProperty() { }
         public FloatReactiveProperty(float initialValue) : base(initialValue) { }
     }
 
     public class StringReactiveProperty : ReactiveProperty<string>
     {
-        public StringReactiveProperty() { }
         public StringReactiveProperty(string initialValue) : base(initialValue) { }
     }
 }
