@@ -146,7 +146,7 @@ public static class Host
             // A shown text stands for the thing that shows it: its nearest button or card.
             if (found.name != part)
                 for (var t = found.transform; t != null; t = t.parent)
-                    if (t.gameObject.GetComponent<Button>() != null || t.gameObject.GetComponent<MetaGesture>() != null)
+                    if (Pressable(t.gameObject))
                     {
                         found = t.gameObject;
                         break;
