@@ -68,12 +68,15 @@ public class MainBoardTests
     public void HoldingTheSettingsButtonFillsTheGaugeAndOpensSettingsAfterThreeSeconds()
     {
         using var app = new App();
-        var screens = app.Run("press SettingsButton", "wait 1.5", "release SettingsButton", "press SettingsButton", "wait 2", "wait 1");
+        var screens = app.Run("press SettingsButton", "wait 1.5", "release SettingsButton", "press SettingsButton", "wait 2", "wait 1",
+            "click BackButton", "press SettingsButton", "wait 1");
         Assert.Contains("Gauge [fill", screens[2]);
         Assert.Contains("== Main ==", screens[3]);
         Assert.DoesNotContain("Gauge", screens[3]);
         Assert.Contains("== Main ==", screens[5]);
         Assert.Contains("== Settings ==", screens[6]);
+        Assert.DoesNotContain("Gauge", screens[7]);
+        Assert.Contains("Gauge [fill", screens[9]);
     }
 
     [Fact]

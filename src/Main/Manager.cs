@@ -26,11 +26,12 @@ namespace Main
 
         private void Start()
         {
-            // The models are static, so the tray, deck and tabs of an earlier visit are emptied.
+            // The models are static, so the tray, deck, tabs and gauge of an earlier visit are reset.
             BigCardModel.ClearCards();
             DeckCardModel.Cards.Clear();
             CategoryModel.SelectedIndex.Value = -1;
             CategoryModel.Categories.Clear();
+            TimeGaugeModel.IsActive.Value = false;
 
             switch (StateModel.State.Value)
             {
