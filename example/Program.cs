@@ -188,8 +188,11 @@ public static class Host
     /// <summary>Inside a button or card only the buttons are listed, since its texts are on its own line.</summary>
     private static void Describe(GameObject parent, int depth, StringBuilder lines, bool inPressable)
     {
-        // Top to bottom, then left to right, as they stand on the screen.
-        foreach (var go in Children(parent).Where(Shown).OrderBy(g => -Math.Round(g.transform.position.y)).ThenBy(g => Math.Round(g.transform.position.x)))
+        // A grid places its children in sibling order; others stand top to bottom, then left to right.
+        var children = Children(parent).Where(Shown);
+        if (parent.GetComponent<GridLayoutGroup>() == null)
+            children = children.OrderBy(g => -Math.Round(g.transform.position.y)).ThenBy(g => Math.Round(g.transform.position.x));
+        foreach (var go in children)
         {
             var label = Pressable(go) || !inPressable ? Label(go) : "";
             if (label.Length > 0) lines.Append(new string(' ', depth * 2) + go.name + label + "\n");
