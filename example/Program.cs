@@ -214,9 +214,9 @@ public static class Host
         var field = go.GetComponent<InputField>();
         if (field != null) parts.Add("[field \"" + field.text + "\"]");
         var slider = go.GetComponent<Slider>();
-        if (slider != null) parts.Add($"[slider {slider.value:0.00}]");
+        if (slider != null) parts.Add(string.Create(CultureInfo.InvariantCulture, $"[slider {slider.value:0.00}]"));
         var image = go.GetComponent<Image>();
-        if (image != null && image.fillAmount < 1) parts.Add($"[fill {image.fillAmount:0.00}]");
+        if (image != null && image.fillAmount < 1) parts.Add(string.Create(CultureInfo.InvariantCulture, $"[fill {image.fillAmount:0.00}]"));
         var colour = image == null ? null : ColourName(image.color);
         if (colour != null) parts.Add("(" + colour + ")");
         var picture = go.GetComponent<RawImage>()?.texture;

@@ -32,8 +32,8 @@ public class SettingsTests
     [Fact]
     public void TheFirstRunTakesTheSystemLanguageWhenTheAppHasIt()
     {
-        using var app = new App { Language = "ja_JP.UTF-8" };
-        Assert.Contains("play: Sounds/Voice/jajp/water", app.Run("tap Water")[1]);
+        using var app = new App { Language = "fr_FR.UTF-8" };
+        Assert.Contains("play: Sounds/Voice/frfr/water (1.00s)", app.Run("tap Water")[1]);
     }
 
     [Fact]

@@ -201,7 +201,7 @@ namespace UnityEngine
             if (clip == null) return;
             _playing = true;
             _startTime = Time.time;
-            Console.WriteLine($"play: {clip.Origin ?? clip.name} ({clip.length:0.00}s)");
+            Console.WriteLine(FormattableString.Invariant($"play: {clip.Origin ?? clip.name} ({clip.length:0.00}s)"));
         }
 
         public void Stop() => _playing = false;
