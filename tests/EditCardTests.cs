@@ -52,7 +52,6 @@ public class EditCardTests
         using var session = app.Start();
         foreach (var command in ToEditCard) session.Do(command);
         Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
-        Assert.Contains("Button1 \"Yes\"", session.Do("key escape"));
         Assert.DoesNotContain("Dialog", session.Do("click No"));
         session.Do("click Create");
         Assert.Contains("QuestionText", session.Do("click Yes"));
@@ -69,7 +68,10 @@ public class EditCardTests
         session.Do("click Create");
         Assert.Contains("store: unlock unpaid", session.Do("click " + AnswerButton(session.Do("click Yes"), right: true)));
         Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
-        session.Do("click No");
+        var left = session.Do("key escape");
+        Assert.Contains("== Settings ==", left);
+        Assert.DoesNotContain("Button1", left);
+        session.Do("click EditCardButton");
         Assert.Contains("== Settings ==", session.Do("key escape"));
     }
 

@@ -18,7 +18,7 @@ namespace Common {
         public static Subject<Unit> WillPurchaseSubject = new Subject<Unit>();
         public static Subject<bool> PurchasedSubject = new Subject<bool>();
 
-        /// <summary>Other unless the purchase dialog is open or a purchase waits for the store.</summary>
+        /// <summary>Other unless a purchase waits for the store.</summary>
         public PurchaseType purchaseType = PurchaseType.Other;
 
         private IStoreController _controller;
@@ -35,13 +35,7 @@ namespace Common {
             var localize = LocalizeManager.Instance;
             presenter.InitYesNo(localize.Localize("purchaseTitle"), localize.Localize("purchaseDescription"),
                 localize.Localize("yes"), localize.Localize("no"));
-            // While the dialog is open the purchase counts as started, so the back key waits.
-            purchaseType = PurchaseType.NonConsumable;
-            presenter.Button1.OnClickAsObservable().Subscribe(_ => {
-                purchaseType = PurchaseType.Other;
-                WillPurchaseSubject.OnNext(Unit.Default);
-            }).AddTo(presenter);
-            presenter.Button2.OnClickAsObservable().Subscribe(_ => purchaseType = PurchaseType.Other).AddTo(presenter);
+            presenter.Button1.OnClickAsObservable().Subscribe(_ => WillPurchaseSubject.OnNext(Unit.Default)).AddTo(presenter);
         }
 
         public void BuyNonConsumable() {
