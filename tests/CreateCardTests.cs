@@ -66,17 +66,18 @@ public class CreateCardTests
     }
 
     [Fact]
-    public void CancelLeavesFromTheMenuAndAsksFirstElsewhereWhileBackReturnsToTheMenu()
+    public void CancelLeavesFromTheMenuAndAsksFirstElsewhereWhileBackReturnsToTheMenuEndingARecording()
     {
         using var app = new App();
         var screens = app.Run([.. ToCreateCard, "click CancelButton", "click Create", "click Choose a photo", "click CancelButton",
-            "click Keep", "click BackButton", "click Choose a photo", "key escape", "click Discard"]);
+            "click Keep", "click MicButton", "click BackButton", "wait 5", "click Choose a photo", "key escape", "click Discard"]);
         Assert.Contains("== EditCard ==", screens[5]);
         Assert.Equal(new[] { "Discard this card?", "Discard", "Keep" }, Part(screens[8], "DeleteConfirmation"));
         Assert.Contains("== CreateCard ==", screens[9]);
         Assert.DoesNotContain("DeleteConfirmation", screens[9]);
-        Assert.Contains("GoToTakePhotoButton", screens[10]);
-        Assert.Contains("DeleteConfirmation", screens[12]);
-        Assert.Equal(new[] { "Create" }, Part(screens[13], "Cards"));
+        Assert.Contains("GoToTakePhotoButton", screens[11]);
+        Assert.Contains("MicButton \"Record\" [button] (orange)", screens[13]);
+        Assert.Contains("DeleteConfirmation", screens[14]);
+        Assert.Equal(new[] { "Create" }, Part(screens[15], "Cards"));
     }
 }

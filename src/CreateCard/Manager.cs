@@ -88,6 +88,8 @@ namespace CreateCard {
 			Microphone.End(null);
 
 			if (StateModel.State.Value != State.TakeVoice) {
+				// A recording left by Back ends here, so the voice step starts a new one.
+				MicModel.IsTakingVoice.Value = false;
 				return;
 			}
 
