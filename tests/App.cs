@@ -16,6 +16,7 @@ public sealed class App : IDisposable
     public string Data => Path.Combine(Folder, "data");
     public string Cache => Path.Combine(Folder, "cache");
     public string Language = "en_US.UTF-8";
+    public bool Silent;
 
     /// <summary>What the start printed: [0] at the start, [i] after the i-th command.</summary>
     public string[] Run(params string[] commands)
@@ -35,7 +36,7 @@ public sealed class App : IDisposable
         };
         start.Environment["APP_DATA_PATH"] = Data;
         start.Environment["APP_CACHE_PATH"] = Cache;
-        start.Environment["APP_MICROPHONE_WAV"] = Voice();
+        start.Environment["APP_MICROPHONE_WAV"] = Silent ? "" : Voice();
         start.Environment["LANG"] = Language;
         return new Session(Process.Start(start));
     }

@@ -12,6 +12,13 @@ public class CreateCardTests
     /// <summary>The width in the header of the photo being made.</summary>
     private static int PictureWidth(App app) => BinaryPrimitives.ReadInt32BigEndian(File.ReadAllBytes(Path.Combine(app.Cache, "tempImage")).AsSpan(16));
 
+    /// <summary>The samples of the voice being made.</summary>
+    private static float[] Voice(App app)
+    {
+        var voice = File.ReadAllBytes(Path.Combine(app.Cache, "temp.mp3"));
+        return Enumerable.Range(0, voice.Length / 4).Select(i => BitConverter.ToSingle(voice, i * 4)).ToArray();
+    }
+
     [Fact]
     public void ACameraPhotoARecordedVoiceAndASentenceMakeTheFirstOwnCard()
     {
@@ -44,8 +51,7 @@ public class CreateCardTests
         Assert.Contains("VoiceSlider [slider 0.90]", screens[6]);
         Assert.Contains("VoiceSlider [slider 0.50]", screens[7]);
         Assert.Contains("ConfirmVoice", screens[8]);
-        var voice = File.ReadAllBytes(Path.Combine(app.Cache, "temp.mp3"));
-        var samples = Enumerable.Range(0, voice.Length / 4).Select(i => BitConverter.ToSingle(voice, i * 4)).ToArray();
+        var samples = Voice(app);
         Assert.InRange(samples.Length, 5 * 16000 - 700, 5 * 16000);
         Assert.InRange(samples.Max(), 0.975f, 0.981f);
         Assert.Contains("MicButton \"Record\" [button] (orange)", screens[9]);
@@ -54,15 +60,16 @@ public class CreateCardTests
     }
 
     [Fact]
-    public void TheFinishButtonShowsOnlyWhileTheSentenceIsNotEmpty()
+    public void ASilentVoiceStaysSilentAndTheFinishButtonShowsOnlyWhileTheSentenceIsNotEmpty()
     {
-        using var app = new App();
+        using var app = new App { Silent = true };
         var screens = app.Run([.. ToCreateCard, "click Choose a photo", "click MicButton", "click MicButton", "click OkButton",
             "type InputField Hi", "type InputField"]);
         Assert.Contains("InputField [field \"\"]", screens[8]);
         Assert.DoesNotContain("FinishButton", screens[8]);
         Assert.Contains("FinishButton \"Finish\" [button]", screens[9]);
         Assert.DoesNotContain("FinishButton", screens[10]);
+        Assert.True(Voice(app).Length > 0 && Voice(app).All(sample => sample == 0));
     }
 
     [Fact]

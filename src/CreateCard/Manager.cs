@@ -100,11 +100,11 @@ namespace CreateCard {
 					  Mathf.Min(1.0f, (Time.time - _startTime) / _maxTime)) *
 				_audioSource.clip.channels];
 
-			// This scaling divides by the peak; a silent clip gives a peak of zero.
 			_audioSource.clip.GetData(samples, 0);
 
 			// 最大までの余裕を作る
-			var amplifier = 1.0f / SoundManager.Instance.MaxVolume(samples) * 0.98;
+			var peak = SoundManager.Instance.MaxVolume(samples);
+			var amplifier = peak > 0 ? 1.0f / peak * 0.98 : 1.0;
 
 			// 不規則に摂動する成分を減らすためにフェードイン・フェードアウトを加える
 			var fadeSampleNum = SoundManager.Instance.MaxFreq / 25f;
