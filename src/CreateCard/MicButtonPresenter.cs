@@ -72,8 +72,7 @@ namespace CreateCard
         }
 
         /// <summary>
-        /// Toggling is ignored outside TakeVoice, so the recording flag changes only on the voice
-        /// step.
+        /// Toggling is ignored outside TakeVoice.
         /// </summary>
         public void StartStopTakingVoice(string message)
         {

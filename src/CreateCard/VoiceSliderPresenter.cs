@@ -61,7 +61,7 @@ namespace CreateCard
                 yield return null;
             }
 
-            // The bar refills when time runs out; this does not change IsTakingVoice.
+            // The bar refills when time runs out.
             Stop();
         }
 
