@@ -38,7 +38,7 @@ namespace Common {
         }
 
         public override int GetHashCode() {
-            return key == null ? 0 : key.GetHashCode();
+            return key.GetHashCode();
         }
     }
 
