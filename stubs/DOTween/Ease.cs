@@ -5,7 +5,6 @@ namespace DG.Tweening
 {
     public enum Ease
     {
-        Linear,
         InQuad,
         OutQuad,
         OutExpo,

@@ -92,7 +92,7 @@ namespace DG.Tweening
 
         internal readonly UnityEngine.Object Target;
         internal float Duration;
-        internal Ease Ease = Ease.OutQuad;
+        internal Ease Ease;
         internal int Loops = 1;
         internal TweenCallback Completed;
         internal float Position;
@@ -130,26 +130,18 @@ namespace DG.Tweening
                 Kill();
                 return;
             }
-            try
+            if (!_started)
             {
-                if (!_started)
-                {
-                    _started = true;
-                    Begin();
-                }
-                Position = position;
-                var done = complete || Loops >= 0 && position + Epsilon >= Duration * Loops;
-                Render(done || Duration <= 0 ? Duration : position % Duration);
-                if (done)
-                {
-                    Stop();
-                    Completed?.Invoke();
-                }
+                _started = true;
+                Begin();
             }
-            catch (Exception e)
+            Position = position;
+            var done = complete || Loops >= 0 && position + Epsilon >= Duration * Loops;
+            Render(done || Duration <= 0 ? Duration : position % Duration);
+            if (done)
             {
-                Debug.LogWarning("DOTween: a tween failed and was killed: " + e);
-                Kill();
+                Stop();
+                Completed?.Invoke();
             }
         }
 

@@ -7,11 +7,11 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
+    public enum ProductType { NonConsumable }
 
-    public enum PurchaseFailureReason { PaymentDeclined, Unknown }
+    public enum PurchaseFailureReason { PaymentDeclined }
 
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
 
     public class Product
     {
@@ -19,11 +19,7 @@ namespace UnityEngine.Purchasing
         public string id { get; }
     }
 
-    public class PurchaseEventArgs
-    {
-        internal PurchaseEventArgs(Product product) { purchasedProduct = product; }
-        public Product purchasedProduct { get; }
-    }
+    public class PurchaseEventArgs { }
 
     public interface IStoreListener
     {
@@ -73,7 +69,7 @@ namespace UnityEngine.Purchasing
                 {
                     Engine.Updated -= answer;
                     Console.WriteLine("store: " + productId + (_paid ? " paid" : " unpaid"));
-                    if (_paid) _listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    if (_paid) _listener.ProcessPurchase(new PurchaseEventArgs());
                     else _listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
                 };
                 Engine.Updated += answer;

@@ -5,7 +5,7 @@ using UnityEngine;
 
 namespace TouchScript
 {
-    public class TouchPoint
+    public class Touch
     {
         public Vector2 Position { get; internal set; }
     }
@@ -15,8 +15,8 @@ namespace TouchScript.Gestures
 {
     public class MetaGestureEventArgs : EventArgs
     {
-        public MetaGestureEventArgs(TouchPoint touch) { Touch = touch; }
-        public TouchPoint Touch { get; }
+        public MetaGestureEventArgs(Touch touch) { Touch = touch; }
+        public Touch Touch { get; }
     }
 
     public class MetaGesture : MonoBehaviour
@@ -29,6 +29,6 @@ namespace TouchScript.Gestures
         public void Move(Vector2 position) => TouchMoved?.Invoke(this, Args(position));
         public void End(Vector2 position) => TouchEnded?.Invoke(this, Args(position));
 
-        private static MetaGestureEventArgs Args(Vector2 position) => new MetaGestureEventArgs(new TouchPoint { Position = position });
+        private static MetaGestureEventArgs Args(Vector2 position) => new MetaGestureEventArgs(new Touch { Position = position });
     }
 }

@@ -56,14 +56,6 @@ namespace UniRx
         public IObservable<CollectionMoveEvent<T>> ObserveMove() => _move;
         public IObservable<Unit> ObserveReset() => _reset;
 
-        public IObservable<int> ObserveCountChanged(bool notifyCurrentCount = false)
-        {
-            if (!notifyCurrentCount) return _countChanged;
-            return new AnonymousObservable<int>(observer =>
-            {
-                observer.OnNext(Count);
-                return _countChanged.Subscribe(observer);
-            });
-        }
+        public IObservable<int> ObserveCountChanged(bool notifyCurrentCount = false) => _countChanged;
     }
 }

@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine): Application, Resources, JsonUtility and the Android
 // bridge. The application runs as the editor, so the app takes its own editor branches; its data
 // and cache folders come from APP_DATA_PATH and APP_CACHE_PATH. Resources are files under
-// Resources/ beside the program: JSON or text, PNG, WAV, and prefab layouts (.layout, read below).
+// Resources/ beside the program: JSON, PNG, WAV, and prefab layouts (.layout, read below).
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -13,11 +13,11 @@ using System.Text.Json.Serialization.Metadata;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { WindowsEditor, OSXEditor, LinuxEditor, IPhonePlayer, Android }
+    public enum RuntimePlatform { LinuxEditor, IPhonePlayer, Android }
 
     public enum SystemLanguage
     {
-        Chinese, English, French, German, Japanese, Korean, Portuguese, Russian, Spanish,
+        English, French, German, Japanese, Korean, Portuguese, Russian, Spanish,
         ChineseSimplified, ChineseTraditional, Unknown
     }
 
@@ -94,9 +94,8 @@ namespace UnityEngine
                 clip.Origin = path;
                 return clip;
             }
-            foreach (var ext in new[] { ".json", ".txt" })
-                if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file + ext))
-                    return new TextAsset { name = name, text = File.ReadAllText(file + ext) };
+            if (type.IsAssignableFrom(typeof(TextAsset)) && File.Exists(file + ".json"))
+                return new TextAsset { name = name, text = File.ReadAllText(file + ".json") };
             return null;
         }
     }

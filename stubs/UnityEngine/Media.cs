@@ -16,7 +16,7 @@ namespace UnityEngine.Audio
 
 namespace UnityEngine
 {
-    public enum FilterMode { Point, Bilinear, Trilinear }
+    public enum FilterMode { Trilinear }
 
     public class Texture : Object
     {
@@ -95,11 +95,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) =>
-            new Sprite { texture = texture, rect = rect, name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { name = texture.name };
     }
 
     public struct WebCamDevice
@@ -152,7 +148,7 @@ namespace UnityEngine
         }
 
         /// <summary>A clip from a PCM (16-bit) or float (32-bit) WAV file's header and data.</summary>
-        internal static AudioClip FromWav(string name, byte[] wav, int frequency = 0)
+        internal static AudioClip FromWav(string name, byte[] wav)
         {
             int channels = 1, rate = 44100, bits = 16, at = 12;
             float[] data = Array.Empty<float>();

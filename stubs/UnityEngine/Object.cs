@@ -43,8 +43,6 @@ namespace UnityEngine
 
         public override int GetHashCode() => System.Runtime.CompilerServices.RuntimeHelpers.GetHashCode(this);
 
-        public override string ToString() => name;
-
         public static void Destroy(Object obj) => Engine.DestroyLater(obj);
 
         public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
@@ -76,8 +74,6 @@ namespace UnityEngine
         internal bool KeptOnLoad, WasActive;
         internal Func<GameObject> Prefab;
         private bool _activeSelf = true;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name, params Type[] components)
         {
@@ -141,7 +137,6 @@ namespace UnityEngine
         public new string name { get => gameObject.name; set => gameObject.name = value; }
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => gameObject.GetComponent(type);
         public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
     }
 
@@ -163,11 +158,9 @@ namespace UnityEngine
         public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
-    public class YieldInstruction { }
+    public sealed class WaitForEndOfFrame { }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction { }
-
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         internal readonly IEnumerator Routine;
         internal readonly MonoBehaviour Owner;
@@ -209,6 +202,5 @@ namespace UnityEngine
         }
 
         public void StopCoroutine(IEnumerator routine) => Engine.Coroutines.RemoveAll(c => c.Routine == routine);
-        public void StopCoroutine(Coroutine coroutine) => Engine.Coroutines.Remove(coroutine);
     }
 }
