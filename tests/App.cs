@@ -21,11 +21,11 @@ public sealed class App : IDisposable
     /// <summary>What the start printed: [0] at the start, [i] after the i-th command.</summary>
     public string[] Run(params string[] commands)
     {
-        using var session = Start();
-        return new[] { session.Screen }.Concat(commands.Select(session.Do)).ToArray();
+        using var running = Start();
+        return new[] { running.Screen }.Concat(commands.Select(running.Do)).ToArray();
     }
 
-    public Session Start()
+    public Running Start()
     {
         var start = new ProcessStartInfo("dotnet", Path.Combine(AppContext.BaseDirectory, "example.dll"))
         {
@@ -38,16 +38,16 @@ public sealed class App : IDisposable
         start.Environment["APP_CACHE_PATH"] = Cache;
         start.Environment["APP_MICROPHONE_WAV"] = Silent ? "" : Voice();
         start.Environment["LANG"] = Language;
-        return new Session(Process.Start(start));
+        return new Running(Process.Start(start));
     }
 
     /// <summary>A running start, answering one command at a time.</summary>
-    public sealed class Session : IDisposable
+    public sealed class Running : IDisposable
     {
         private readonly Process _process;
         public readonly string Screen;
 
-        public Session(Process process)
+        public Running(Process process)
         {
             _process = process;
             Screen = Read();

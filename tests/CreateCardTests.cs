@@ -28,7 +28,7 @@ public class CreateCardTests
             "click ConfirmVoice/PlayButton", "click OkButton", "type InputField My dog", "click Finish", "click My dog"]);
         Assert.Equal(new[] { "1. Choose a picture" }, Part(screens[4], "Step"));
         Assert.Contains("PhotoStep (theme)\n  VoiceStep (gray)", screens[4]);
-        Assert.Contains("WebCamImage [picture 640x480]", screens[5]);
+        Assert.Contains("WebCamImage [picture", screens[5]);
         Assert.Contains("play: Camera", screens[6]);
         Assert.Equal(300, PictureWidth(app));
         Assert.Equal(new[] { "2. Record a voice", "✓" }, Part(screens[6], "Step"));

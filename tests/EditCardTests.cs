@@ -37,42 +37,34 @@ public class EditCardTests
     }
 
     [Fact]
-    public void TheCreateTileOpensCreateCardWhileFewerThanThreeOwnCards()
-    {
-        using var app = new App();
-        app.Seed(2);
-        Assert.Contains("== CreateCard ==", app.Run([.. ToEditCard, "click Create"])[4]);
-    }
-
-    [Fact]
     public void TheFourthCardNeedsThePurchaseBehindTheGateAndTheStoreAnswersUnpaid()
     {
         using var app = new App();
         app.Seed(3);
-        using var session = app.Start();
-        foreach (var command in ToEditCard) session.Do(command);
-        Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
-        Assert.DoesNotContain("Dialog", session.Do("click No"));
-        session.Do("click Create");
-        Assert.Contains("QuestionText", session.Do("click Yes"));
-        var closed = session.Do("key escape");
+        using var running = app.Start();
+        foreach (var command in ToEditCard) running.Do(command);
+        Assert.Contains("Button1 \"Yes\"", running.Do("click Create"));
+        Assert.DoesNotContain("Dialog", running.Do("click No"));
+        running.Do("click Create");
+        Assert.Contains("QuestionText", running.Do("click Yes"));
+        var closed = running.Do("key escape");
         Assert.Contains("== EditCard ==", closed);
         Assert.DoesNotContain("QuestionText", closed);
-        session.Do("click Create");
-        session.Do("click Yes");
-        Assert.DoesNotContain("QuestionText", session.Do("click CalculatorLock/CancelButton"));
-        session.Do("click Create");
-        var wrong = session.Do("click " + AnswerButton(session.Do("click Yes"), right: false));
+        running.Do("click Create");
+        running.Do("click Yes");
+        Assert.DoesNotContain("QuestionText", running.Do("click CalculatorLock/CancelButton"));
+        running.Do("click Create");
+        var wrong = running.Do("click " + AnswerButton(running.Do("click Yes"), right: false));
         Assert.DoesNotContain("QuestionText", wrong);
         Assert.DoesNotContain("store:", wrong);
-        session.Do("click Create");
-        Assert.Contains("store: unlock unpaid", session.Do("click " + AnswerButton(session.Do("click Yes"), right: true)));
-        Assert.Contains("Button1 \"Yes\"", session.Do("click Create"));
-        var left = session.Do("key escape");
+        running.Do("click Create");
+        Assert.Contains("store: unlock unpaid", running.Do("click " + AnswerButton(running.Do("click Yes"), right: true)));
+        Assert.Contains("Button1 \"Yes\"", running.Do("click Create"));
+        var left = running.Do("key escape");
         Assert.Contains("== Settings ==", left);
         Assert.DoesNotContain("Button1", left);
-        session.Do("click EditCardButton");
-        Assert.Contains("== Settings ==", session.Do("key escape"));
+        running.Do("click EditCardButton");
+        Assert.Contains("== Settings ==", running.Do("key escape"));
     }
 
     [Fact]

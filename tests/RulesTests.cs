@@ -52,9 +52,16 @@ public class RulesTests : IClassFixture<InProcess>
         Host.Start();
         foreach (var command in App.ToSettings.Concat(new[] { "click EditCardButton", "click Create", "click Yes" })) Host.Do(command);
         UnityPurchasing.AnswerPaid(true);
-        Host.Do("click " + App.AnswerButton(Host.Screen(), right: true));
-        Assert.True(PlayerDataStore.Instance.IsUnlock);
-        Host.Do("click Create");
-        Assert.Contains("== CreateCard ==", Host.Screen());
+        try
+        {
+            Host.Do("click " + App.AnswerButton(Host.Screen(), right: true));
+            Assert.True(PlayerDataStore.Instance.IsUnlock);
+            Host.Do("click Create");
+            Assert.Contains("== CreateCard ==", Host.Screen());
+        }
+        finally
+        {
+            UnityPurchasing.AnswerPaid(false);
+        }
     }
 }

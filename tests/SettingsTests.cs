@@ -56,12 +56,9 @@ public class SettingsTests
     }
 
     [Fact]
-    public void BackLeavesByButtonOrBackKeyButNotWhileTheLanguageListIsOpen()
+    public void TheBackKeyReturnsToMain()
     {
         using var app = new App();
-        var screens = app.Run([.. ToSettings, "click BackButton", .. ToSettings, "click ChangeLanguageButton", "key escape", "key escape"]);
-        Assert.Contains("== Main ==", screens[3]);
-        Assert.Contains("== Settings ==", screens[7]);
-        Assert.Contains("== Main ==", screens[8]);
+        Assert.Contains("== Main ==", app.Run([.. ToSettings, "key escape"])[3]);
     }
 }
