@@ -64,4 +64,24 @@ public class RulesTests : IClassFixture<InProcess>
             UnityPurchasing.AnswerPaid(false);
         }
     }
+
+    [Fact]
+    public void ClearingTheChosenCardsAndTheTabsRemovesEveryOneShown()
+    {
+        Host.Start();
+        foreach (var command in App.ToSettings.Append("click SelectCardButton")) Host.Do(command);
+        Assert.Equal(4, App.Part(Host.Screen(), "Row").Length);
+        SelectCard.BigCardModel.Cards.Clear();
+        SelectCard.CategoryModel.Categories.Clear();
+        Assert.Empty(App.Part(Host.Screen(), "Row"));
+        Assert.Empty(App.Part(Host.Screen(), "TabScrollView"));
+    }
+
+    [Fact]
+    public void AnEffectWithNoClipIsSkipped()
+    {
+        Host.Start();
+        SoundManager.Instance.PlaySe("Bark");
+        SoundManager.Instance.StopSe("Bark");
+    }
 }

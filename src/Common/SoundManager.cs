@@ -88,7 +88,7 @@ namespace Common
 
         public void PlaySe(string se_name, float volume = 0f, bool loop = false, bool force = false)
         {
-            if (!_seAudioSourceDictionary[se_name]) return;
+            if (!_seAudioSourceDictionary.ContainsKey(se_name)) return;
             var audioSource = _seAudioSourceDictionary[se_name];
 
             if (audioSource.isPlaying)
@@ -109,9 +109,8 @@ namespace Common
             _bgmAudioSource.loop = loop;
             _bgmAudioSource.volume = _volume.Mute ? 0f : (volume > 0 ? volume : _volume.Bgm);
             _bgmAudioSource.Play();
-            // The fade targets the requested volume, so with the default of 0 the music fades out
-            // to silence over the duration.
-            _bgmAudioSource.DOFade(volume, duration);
+            // The fade targets the level just set, so the default of 0 keeps the BGM setting.
+            _bgmAudioSource.DOFade(_bgmAudioSource.volume, duration);
         }
 
         public void StopBgm(float duration = 0f)
@@ -122,7 +121,7 @@ namespace Common
 
         public void StopSe(string se_name)
         {
-            if (!_seAudioSourceDictionary[se_name]) return;
+            if (!_seAudioSourceDictionary.ContainsKey(se_name)) return;
             _seAudioSourceDictionary[se_name].Stop();
             _seAudioSourceDictionary[se_name].loop = false;
         }

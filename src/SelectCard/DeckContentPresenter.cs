@@ -96,7 +96,7 @@ namespace SelectCard
         /// </summary>
         private void ResetCard()
         {
-            foreach (Transform child in _content.transform)
+            foreach (Transform child in _content.transform.Cast<Transform>().ToList())
             {
                 DestroyImmediate(child.gameObject);
             }

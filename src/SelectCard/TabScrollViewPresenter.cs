@@ -70,7 +70,7 @@ namespace SelectCard
 
         private void ResetTabItems()
         {
-            foreach (Transform child in _content.transform)
+            foreach (Transform child in _content.transform.Cast<Transform>().ToList())
             {
                 DestroyImmediate(child.gameObject);
             }
