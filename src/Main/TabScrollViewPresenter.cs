@@ -65,9 +65,9 @@ namespace Main
             // Centers the selected tab by converting its index into a horizontal scroll position
             // from the tab count and widths.
             var tabCount = CategoryModel.Categories.Count;
-            var totalWidth = _contentRectTransform.rect.width;
+            var screenWidth = _canvasRectTransform.rect.width;
             var cellWidth = _contentGridLayoutGroup.cellSize.x;
-            _scrollRect.horizontalNormalizedPosition =ScrollRectUtils.CenterNormalizedPosition(tabCount, totalWidth, cellWidth, CategoryModel.SelectedIndex.Value);
+            _scrollRect.horizontalNormalizedPosition =ScrollRectUtils.CenterNormalizedPosition(tabCount, screenWidth, cellWidth, CategoryModel.SelectedIndex.Value);
         }
     }
 }

@@ -88,9 +88,9 @@ namespace SelectCard
         private void UpdateToSelectedTab()
         {
             int numberOfCategory = CategoryModel.Categories.Count;
-            float contentWidth = _contentRectTransform.rect.width;
+            float screenWidth = _canvasRectTransform.rect.width;
             float cellSizeX = _contentGridLayoutGroup.cellSize.x;
-            _scrollRect.horizontalNormalizedPosition = ScrollRectUtils.CenterNormalizedPosition(numberOfCategory, contentWidth, cellSizeX, CategoryModel.Categories.IndexOf(CategoryModel.SelectedCategory.Value));
+            _scrollRect.horizontalNormalizedPosition = ScrollRectUtils.CenterNormalizedPosition(numberOfCategory, screenWidth, cellSizeX, CategoryModel.Categories.IndexOf(CategoryModel.SelectedCategory.Value));
         }
     }
 }
