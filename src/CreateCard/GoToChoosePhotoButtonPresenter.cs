@@ -38,8 +38,8 @@ namespace CreateCard
                         case RuntimePlatform.Android:
                             // The Android plugin is given the localized title, message and
                             // settings label to show if permission is refused.
-                            using (var nativeDialog =
-                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker"))
+                            var nativeDialog =
+                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker");
                             {
                                 var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                                 var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
@@ -50,6 +50,7 @@ namespace CreateCard
                                 {
                                     nativeDialog.CallStatic("requestCameraPermission", context, "photo", title, message,
                                         button);
+                                    nativeDialog.Dispose();
                                 }));
                             }
 
@@ -83,8 +84,8 @@ namespace CreateCard
                     case RuntimePlatform.IPhonePlayer:
                         break;
                     case RuntimePlatform.Android:
-                        using (var nativeDialog =
-                            new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.CameraRoll"))
+                        var nativeDialog =
+                            new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.CameraRoll");
                         {
                             var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                             var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
@@ -92,6 +93,7 @@ namespace CreateCard
                             context.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                             {
                                 nativeDialog.CallStatic("openCameraRoll", context);
+                                nativeDialog.Dispose();
                             }));
                         }
 

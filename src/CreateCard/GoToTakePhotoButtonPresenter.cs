@@ -37,8 +37,8 @@ namespace CreateCard
                         case RuntimePlatform.Android:
                             // The "camera" argument selects which permission the Android plugin
                             // requests.
-                            using (var nativeDialog =
-                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker"))
+                            var nativeDialog =
+                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker");
                             {
                                 var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                                 var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
@@ -47,6 +47,7 @@ namespace CreateCard
                                 {
                                     nativeDialog.CallStatic("requestCameraPermission", context, "camera", title, message,
                                         button);
+                                    nativeDialog.Dispose();
                                 }));
                             }
         

@@ -48,8 +48,8 @@ namespace CreateCard
                         case RuntimePlatform.IPhonePlayer:
                             break;
                         case RuntimePlatform.Android:
-                            using (var nativeDialog =
-                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker"))
+                            var nativeDialog =
+                                new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker");
                             {
                                 var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                                 var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
@@ -60,6 +60,7 @@ namespace CreateCard
                                     // Android plugin requests.
                                     nativeDialog.CallStatic("requestCameraPermission", context, "microphone", title,
                                         message, button);
+                                    nativeDialog.Dispose();
                                 }));
                             }
 
