@@ -69,10 +69,10 @@ namespace CreateCard {
 
 		private IEnumerator SaveAudioClip() {
 			_audioSource.clip = Microphone.Start(null, false, (int)_maxTime, SoundManager.Instance.MaxFreq);
-			// Busy-waits on the main thread until the microphone delivers its first sample, so
-			// timing starts at actual capture.
+			// Waits frame by frame until the microphone delivers its first sample, so timing
+			// starts at actual capture.
 			while (Microphone.GetPosition(null) <= 0) {
-				;
+				yield return null;
 			}
 
 			_startTime = Time.time;
@@ -110,12 +110,12 @@ namespace CreateCard {
 			var fadeSampleNum = SoundManager.Instance.MaxFreq / 25f;
 
 			// A trailing zero is appended, the first fadeSampleNum samples are dropped, then both
-			// ends ramp linearly; e.g. at 44100 Hz the ramp is 1764 samples (40 ms).
+			// ends of the rest ramp linearly; e.g. at 44100 Hz the ramp is 1764 samples (40 ms).
 			samples = samples
 				.Concat(new[] { 0.0f })
 				.Select((x, i) => new { Value = x, Index = i })
 				.Where(x => x.Index > fadeSampleNum)
-				.Select(x => Mathf.Min(1.0f, x.Index / fadeSampleNum) 
+				.Select(x => Mathf.Min(1.0f, (x.Index - fadeSampleNum) / fadeSampleNum) 
                * Mathf.Min(1.0f, (samples.Length - x.Index) / fadeSampleNum) 
                * x.Value * (float) amplifier)
 				.ToArray();

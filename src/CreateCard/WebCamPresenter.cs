@@ -114,8 +114,8 @@ namespace CreateCard
         private void Update()
         {
             // A texture that has not started yet reports a placeholder size (e.g. 16x16), so
-            // layout waits until a width of at least 100 arrives.
-            if (_activeCameraTexture.width < 100)
+            // layout waits until a width of at least 100 arrives; with no camera there is none.
+            if (_activeCameraTexture == null || _activeCameraTexture.width < 100)
             {
                 Debug.Log("Still waiting another frame for correct info...");
                 return;
@@ -162,6 +162,7 @@ namespace CreateCard
             var textureFromCamera = new Texture2D((int) rect.width, (int) rect.height);
             textureFromCamera.ReadPixels (rect, 0, 0);
             var bytes = textureFromCamera.EncodeToPNG ();
+            Destroy(textureFromCamera);
             // The temp file is written on every platform, including the editor; gallery saving
             // happens only on devices.
             File.WriteAllBytes(OriginalCardManager.TempImageFile, bytes);
