@@ -51,7 +51,7 @@ namespace EditCard
             var prefab = (GameObject)Instantiate(Resources.Load("Prefabs/CardUI"));
             prefab.AddComponent<CardPresenter>();
             prefab.GetComponent<CardPresenter>().SetAttribute(card, _content.transform);
-            prefab.transform.SetAsLastSibling();
+            prefab.transform.SetSiblingIndex(index + 1);
 
             // Only a newly created card at index 0 pops in, and the flag is cleared so later
             // additions appear without animation.

@@ -42,6 +42,9 @@ namespace Setting
         void OnClickReview()
         {
             SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Dog");
+            // One chain only: both buttons stop answering once either is tapped.
+            _commentButton.interactable = false;
+            _dogButton.interactable = false;
 
             // Both buttons run the same chain: the bubble shrinks over 0.3 s, the dog moves to y
             // -50 over 1 s, then the store opens and the prompt hides.

@@ -83,7 +83,8 @@ namespace Settings
             {
                 DOTween.To(() => _canvasGroup.alpha, (a) => _canvasGroup.alpha = a, 0, 0.2f).OnComplete(() =>
                 {
-                    gameObject.SetActive(false);
+                    // A list reopened during the fade stays shown.
+                    gameObject.SetActive(SettingsModel.IsChoosingLangauge.Value);
                 });
             }
         }

@@ -16,12 +16,11 @@ namespace Settings
     {
         public void Awake()
         {
-            // Not tied to this object's lifetime, so the static subject keeps this subscription
-            // after the scene closes.
+            // Tied to this object's lifetime, so the static subject drops it when the scene closes.
             SettingsModel.SaveObservable.Subscribe(_ =>
             {
                 SaveDeckType();
-            });
+            }).AddTo(this);
         }
 
         private void Start()
