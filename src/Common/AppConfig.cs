@@ -15,7 +15,7 @@ namespace Common {
         public const int MaxFreeOriginal = 3;
         public const string HistoryCategory = "history";
         public const string OriginalCategory = "original";
-        public const string CreaditsCategory = "credits";
+        public const string CreditsCategory = "credits";
 
         public static readonly string[] DefaultDeckKeys = {
             "water",

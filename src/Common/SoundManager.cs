@@ -47,7 +47,7 @@ namespace Common
             base.Awake();
 
             // マイクの録音周波数取得
-            InitMicroPhoneFreq();
+            InitMicrophoneFreq();
 
 
             _bgmAudioSource = gameObject.AddComponent<AudioSource>();
@@ -313,7 +313,7 @@ namespace Common
             return Resources.Load<AudioClip>("Sounds/Voice/" + path);
         }
 
-        private void InitMicroPhoneFreq()
+        private void InitMicrophoneFreq()
         {
             //録音のサンプリング周波数を取得
             int minFreq = 0;

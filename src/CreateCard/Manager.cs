@@ -8,7 +8,7 @@ using UnityEngine;
 
 namespace CreateCard {
 	public class Manager : MonoBehaviour {
-		private readonly float _maxTime = MicModel.MaxRecordTiem;
+		private readonly float _maxTime = MicModel.MaxRecordTime;
 
 		private AudioSource _audioSource;
 

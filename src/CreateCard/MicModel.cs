@@ -5,7 +5,7 @@ namespace CreateCard {
 		/// <summary>
 		/// Recording length limit in seconds, also the microphone clip length.
 		/// </summary>
-		public static readonly float MaxRecordTiem = 5.0f;
+		public static readonly float MaxRecordTime = 5.0f;
 		public static BoolReactiveProperty IsTakingVoice = new BoolReactiveProperty(false);
 		public static Subject<Unit> PlayVoiceSubject = new Subject<Unit>();
 		public static IObservable<Unit> PlayVoiceObservable => PlayVoiceSubject;

@@ -13,7 +13,7 @@ namespace CreateCard
     public class VoiceSliderPresenter : MonoBehaviour
     {
         private Slider _slider;
-        private readonly float _maxTime = MicModel.MaxRecordTiem;
+        private readonly float _maxTime = MicModel.MaxRecordTime;
         private float _startTime;
         private IEnumerator _coroutine;
         

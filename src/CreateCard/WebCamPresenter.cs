@@ -20,7 +20,7 @@ namespace CreateCard
     {
         private Canvas _canvas;
         private RawImage _image;
-        private AspectRatioFitter _filter;
+        private AspectRatioFitter _fitter;
         private RectTransform _rectTransform;
         private WebCamDevice _frontCameraDevice;
         private WebCamDevice _backCameraDevice;
@@ -41,7 +41,7 @@ namespace CreateCard
             _canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
             // Throws if no descendant is named "WebCamImage", so the prefab must keep that name.
             _image = gameObject.Descendants().First(x => x.name == "WebCamImage").GetComponent<RawImage>();
-            _filter = gameObject.Descendants().First(x => x.name == "WebCamImage").GetComponent<AspectRatioFitter>();
+            _fitter = gameObject.Descendants().First(x => x.name == "WebCamImage").GetComponent<AspectRatioFitter>();
             _rectTransform = this.GetComponent<RectTransform>();
 
             StateModel.State.Subscribe(_ =>
@@ -122,19 +122,18 @@ namespace CreateCard
             }
 
             // For example, 1280x720 gives an aspect ratio of about 1.78.
-            _filter.aspectRatio = (float)_activeCameraTexture.width / _activeCameraTexture.height;
+            _fitter.aspectRatio = (float)_activeCameraTexture.width / _activeCameraTexture.height;
 
-            // The first Vector3 component gets the front-camera flip and the second gets the iOS
-            // flip.
-            var scaleY = _activeCameraDevice.isFrontFacing ? -1f : 1f;
-            var scaleX = 1f;
+            // The front camera is mirrored across x, and iOS flips y.
+            var scaleX = _activeCameraDevice.isFrontFacing ? -1f : 1f;
+            var scaleY = 1f;
 
             if (Application.platform == RuntimePlatform.IPhonePlayer)
             {
-                scaleX *= -1f;
+                scaleY *= -1f;
             }
 
-            _image.transform.localScale = new Vector3(1f * scaleY, 1f * scaleX, 1f);
+            _image.transform.localScale = new Vector3(scaleX, scaleY, 1f);
 
             // Counter-rotates by the sensor angle, so 90 becomes -90 on the z axis.
             _rotationVector.z = -_activeCameraTexture.videoRotationAngle;

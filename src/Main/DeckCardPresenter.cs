@@ -21,7 +21,7 @@ namespace Main
             DeckCardModel.Cards.ObserveReset().Subscribe(_ => ResetDeck()).AddTo(this);
         }
 
-        private void AddCard(int indexe, Card card)
+        private void AddCard(int index, Card card)
         {
             // Card order follows add order; the index from the add event is not used.
             var cardObj = Instantiate(Resources.Load<GameObject>("Prefabs/CardUI"));

@@ -42,7 +42,7 @@ namespace Main
                     foreach (var card in PlayerDataStore.Instance.DeckCards) DeckCardModel.Cards.Add(card);
                     break;
                 case State.Credits:
-                    foreach (var card in CardManager.CategorizedCards(AppConfig.CreaditsCategory)) BigCardModel.AddedCardSubject.OnNext(card);
+                    foreach (var card in CardManager.CategorizedCards(AppConfig.CreditsCategory)) BigCardModel.AddedCardSubject.OnNext(card);
                     break;
             }
 

@@ -32,7 +32,7 @@ namespace SelectCard
             }).AddTo(this);
         }
 
-        private void AddCard(int indexe, Card card)
+        private void AddCard(int index, Card card)
         {
             GameObject instObj = Instantiate(Resources.Load<GameObject>("Prefabs/CardUI"));
             // CardPresenter is added at runtime, so its Awake runs here, before SetAttribute.

@@ -15,7 +15,7 @@ namespace Settings
         /// </summary>
         protected override bool IsMoveSceneByBackButton()
         {
-            return !SettingsModel.IsChoosingLangauge.Value;
+            return !SettingsModel.IsChoosingLanguage.Value;
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Settings
       _button.OnClickAsObservable().DelayFrame(Common.AppConfig.ClickDelay).Subscribe(_ =>
       {
         SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
-        SettingsModel.IsChoosingLangauge.Value = true;
+        SettingsModel.IsChoosingLanguage.Value = true;
       }).AddTo(this);
     }
   }

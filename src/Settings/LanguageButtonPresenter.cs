@@ -35,7 +35,7 @@ namespace Settings
                 .Subscribe(_ =>
                 {
                     SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Click");
-                    UpdateLangauge();
+                    UpdateLanguage();
                 })
                 .AddTo(this);
         }
@@ -47,11 +47,11 @@ namespace Settings
             _text.text = SingletonMonoBehaviour<Common.LocalizeManager>.Instance.LocalizeWithLanguage("localize", language);
         }
 
-        void UpdateLangauge()
+        void UpdateLanguage()
         {
             PlayerDataStore.Instance.Language = Language.Value;
             // Picking a language stores it and then closes the list.
-            SettingsModel.IsChoosingLangauge.Value = false;
+            SettingsModel.IsChoosingLanguage.Value = false;
         }
 
     }

@@ -12,7 +12,7 @@ using DG.Tweening;
 namespace Settings
 {
     /// <summary>
-    /// The language list overlay. Its visibility always follows SettingsModel.IsChoosingLangauge.
+    /// The language list overlay. Its visibility always follows SettingsModel.IsChoosingLanguage.
     /// </summary>
     public class LanguagePresenter : MonoBehaviour
     {
@@ -24,7 +24,7 @@ namespace Settings
             _canvasGroup = GetComponent<CanvasGroup>();
             _button = GetComponent<Button>();
 
-            SettingsModel.IsChoosingLangauge
+            SettingsModel.IsChoosingLanguage
                 .Subscribe(_ =>
                 {
                     SetAvailability();
@@ -36,9 +36,9 @@ namespace Settings
                 .Where(_ => Input.GetKeyDown(KeyCode.Escape))
                 .Subscribe(_ =>
                 {
-                    if (SettingsModel.IsChoosingLangauge.Value)
+                    if (SettingsModel.IsChoosingLanguage.Value)
                     {
-                        SettingsModel.IsChoosingLangauge.Value = false;
+                        SettingsModel.IsChoosingLanguage.Value = false;
                     }
                 })
                 .AddTo(this);
@@ -47,7 +47,7 @@ namespace Settings
             _button.OnClickAsObservable()
                 .Subscribe(_ =>
                 {
-                    SettingsModel.IsChoosingLangauge.Value = false;
+                    SettingsModel.IsChoosingLanguage.Value = false;
                 });
         }
 
@@ -72,7 +72,7 @@ namespace Settings
 
         void SetAvailability()
         {
-            if (SettingsModel.IsChoosingLangauge.Value)
+            if (SettingsModel.IsChoosingLanguage.Value)
             {
                 // The overlay is activated before the fade-in so the fade can be seen. On closing,
                 // it is deactivated only after the fade-out ends.
@@ -84,7 +84,7 @@ namespace Settings
                 DOTween.To(() => _canvasGroup.alpha, (a) => _canvasGroup.alpha = a, 0, 0.2f).OnComplete(() =>
                 {
                     // A list reopened during the fade stays shown.
-                    gameObject.SetActive(SettingsModel.IsChoosingLangauge.Value);
+                    gameObject.SetActive(SettingsModel.IsChoosingLanguage.Value);
                 });
             }
         }

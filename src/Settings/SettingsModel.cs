@@ -9,7 +9,7 @@ namespace Settings
         /// Defaults to true until Manager copies the stored value in Start.
         /// </summary>
         public static BoolReactiveProperty IsOnlyDeck = new BoolReactiveProperty(true);
-        public static BoolReactiveProperty IsChoosingLangauge = new BoolReactiveProperty(false);
+        public static BoolReactiveProperty IsChoosingLanguage = new BoolReactiveProperty(false);
         public static Subject<Unit> SaveSubject = new Subject<Unit>();
         public static IObservable<Unit> SaveObservable { get { return SaveSubject; } }
     }
