@@ -72,7 +72,7 @@ namespace Common {
         protected void MoveScene() {
             // The click sound plays just before loading, so it needs a sound manager that outlives
             // the scene change.
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+            SoundManager.Instance.PlaySe("Click");
             UnityEngine.SceneManagement.SceneManager.LoadScene(_nextScene);
         }
 

@@ -34,7 +34,7 @@ namespace Common {
                     UpdateAvailability(false);
                 } else {
                     UpdateAvailability(true);
-                    Text.text = SingletonMonoBehaviour<Common.LocalizeManager>.Instance.Localize("noHistoryYet");
+                    Text.text = Common.LocalizeManager.Instance.Localize("noHistoryYet");
                 }
             } else if (category.category == "original") {
                 if (Common.PlayerDataStore.Instance.OriginalCards.Count > 0) {

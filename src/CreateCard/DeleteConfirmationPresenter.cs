@@ -46,7 +46,7 @@ namespace CreateCard
                 {
                     if (DeleteConfirmationModel.State.Value == ConfirmationState.Confirmation)
                     {
-                        SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                        SoundManager.Instance.PlaySe("Click");
                         Close();
                     }
                 }).AddTo(this);
@@ -68,7 +68,7 @@ namespace CreateCard
             if (isConfirmation)
             {
                 DOTween.To(() => _canvasGroup.alpha, a => _canvasGroup.alpha = a, 1, 0.3f);
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Confirm");
+                SoundManager.Instance.PlaySe("Confirm");
 
                 _okButton.transform.localScale = Vector2.zero;
                 _cancelButton.transform.localScale = Vector2.zero;
@@ -87,7 +87,7 @@ namespace CreateCard
 
         private void Close()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+            SoundManager.Instance.PlaySe("Click");
             // State switches to Hide only after the 0.2 second fade, which then deactivates the
             // object through SetAvailability.
             DOTween.To(() => _canvasGroup.alpha, a => _canvasGroup.alpha = a, 0, 0.2f).OnComplete(() => DeleteConfirmationModel.State.Value = ConfirmationState.Hide);
@@ -95,7 +95,7 @@ namespace CreateCard
 
         private void Delete()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Remove");
+            SoundManager.Instance.PlaySe("Remove");
             // Reloading the EditCard scene is what leaves the dialog; OnDestroy then resets State.
             SceneManager.LoadScene("EditCard");
         }

@@ -50,7 +50,7 @@ namespace CreateCard
         
         private static void FinishCreatingCard()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Ok", 0);
+            SoundManager.Instance.PlaySe("Ok", 0);
 
             // The card is built from the current text, added and saved before the scene changes.
             var card = OriginalCardManager.CreateCard(CreatedCardModel.Text.Value);

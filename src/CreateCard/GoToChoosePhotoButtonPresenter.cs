@@ -26,9 +26,9 @@ namespace CreateCard
                 }
                 else
                 {
-                    var title = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionPhotoTitle");
-                    var message = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionPhotoMessage");
-                    var button = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("settings");
+                    var title = LocalizeManager.Instance.Localize("permissionPhotoTitle");
+                    var message = LocalizeManager.Instance.Localize("permissionPhotoMessage");
+                    var button = LocalizeManager.Instance.Localize("settings");
 
                     switch (Application.platform)
                     {
@@ -65,7 +65,7 @@ namespace CreateCard
         /// </summary>
         public void ChoosePhoto(string message)
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+            SoundManager.Instance.PlaySe("Click");
 
             if (Application.isEditor)
             {

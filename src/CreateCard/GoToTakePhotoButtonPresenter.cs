@@ -19,16 +19,16 @@ namespace CreateCard
             // The click waits AppConfig.ClickDelay frames before acting.
             _button.OnClickAsObservable().DelayFrame(AppConfig.ClickDelay).Subscribe(_ =>
             {
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                SoundManager.Instance.PlaySe("Click");
                 if (Application.isEditor)
                 {
                     TakePhoto(string.Empty);
                 }
                 else
                 {
-                    var title = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionCameraTitle");
-                    var message = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionCameraMessage");
-                    var button = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("settings");
+                    var title = LocalizeManager.Instance.Localize("permissionCameraTitle");
+                    var message = LocalizeManager.Instance.Localize("permissionCameraMessage");
+                    var button = LocalizeManager.Instance.Localize("settings");
 
                     switch (Application.platform)
                     {

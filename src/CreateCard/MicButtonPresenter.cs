@@ -39,9 +39,9 @@ namespace CreateCard
                 }
                 else
                 {
-                    var title = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionMicrophoneTitle");
-                    var message = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("permissionMicrophoneMessage");
-                    var button = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("settings");
+                    var title = LocalizeManager.Instance.Localize("permissionMicrophoneTitle");
+                    var message = LocalizeManager.Instance.Localize("permissionMicrophoneMessage");
+                    var button = LocalizeManager.Instance.Localize("settings");
 
                     switch (Application.platform)
                     {

@@ -32,18 +32,18 @@ namespace CreateCard
             switch (StateModel.State.Value)
             {
                 case State.Menu:
-                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetPicture1");
+                    _text.text = LocalizeManager.Instance.Localize("SetPicture1");
                     step = 0;
                     break;
                 // Photo, voice and confirm states share the second-step text.
                 case State.TakePhoto:
                 case State.TakeVoice:
                 case State.ConfirmVoice:
-                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetSound2");
+                    _text.text = LocalizeManager.Instance.Localize("SetSound2");
                     step = 1;
                     break;
                 case State.InputText:
-                    _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("SetSentence");
+                    _text.text = LocalizeManager.Instance.Localize("SetSentence");
                     step = 2;
                     break;
             }

@@ -22,7 +22,7 @@ namespace CreateCard
 
         private static void TakePhoto()
         {
-            SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Camera");
+            Common.SoundManager.Instance.PlaySe("Camera");
             // Only signals that a photo was taken; the capture itself happens in the subscriber.
             ScreenshotModel.DidTakePhotoSubject.OnNext(Unit.Default);
         }

@@ -167,7 +167,7 @@ namespace CreateCard
             File.WriteAllBytes(OriginalCardManager.TempImageFile, bytes);
             if (!Application.isEditor)
             {
-                var appName = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("appName");
+                var appName = LocalizeManager.Instance.Localize("appName");
                 switch (Application.platform)
                 {
                     case RuntimePlatform.IPhonePlayer:

@@ -31,14 +31,14 @@ namespace EditCard
             _puff = gameObject.Descendants().First(x => x.name == "Puff");
 
             _button.OnClickAsObservable().Subscribe(_ => {
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                SoundManager.Instance.PlaySe("Click");
                 // The queue is cleared first so only this card plays.
-                SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Clear();
-                SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Add(_card);
+                SoundManager.Instance.CardQueue.Clear();
+                SoundManager.Instance.CardQueue.Add(_card);
             }).AddTo(this);
             _cancelButton.OnClickAsObservable().DelayFrame(AppConfig.ClickDelay).Subscribe(_ =>
             {
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                SoundManager.Instance.PlaySe("Click");
                 this.RemoveCard();
             }).AddTo(this);
         }

@@ -49,7 +49,7 @@ namespace EditCard
         {
             _image.sprite = Resources.Load<Sprite> ("Sprites/CardAdd");
             _image.color = AppConfig.GreenColor;
-            _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("create");
+            _text.text = LocalizeManager.Instance.Localize("create");
 
             _puff.SetActive(false);
             _cancelButton.SetActive(false);

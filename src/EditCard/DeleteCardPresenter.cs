@@ -34,9 +34,9 @@ namespace EditCard
                 .AddTo(this);
             _button.OnClickAsObservable()
                 .Subscribe(_ => {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
-                    SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Clear ();
-                    SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Add(_card);
+                    SoundManager.Instance.PlaySe("Click");
+                    SoundManager.Instance.CardQueue.Clear ();
+                    SoundManager.Instance.CardQueue.Add(_card);
                 })
                 .AddTo(this);
         }

@@ -36,7 +36,7 @@ namespace EditCard
             _okButton.OnClickAsObservable()
                 .DelayFrame(AppConfig.ClickDelay)
                 .Subscribe(_ => {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Remove");
+                    SoundManager.Instance.PlaySe("Remove");
                     DeleteCard();
                 })
                 .AddTo(this);
@@ -44,7 +44,7 @@ namespace EditCard
             _closeButton.OnClickAsObservable()
                 .DelayFrame(AppConfig.ClickDelay)
                 .Subscribe(_ => {
-                    SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                    SoundManager.Instance.PlaySe("Click");
                     Close();
                 })
                 .AddTo(this);
@@ -55,7 +55,7 @@ namespace EditCard
                 .Where(_ => Input.GetKeyDown(KeyCode.Escape)) // バックボタン
                 .Subscribe(_ => {
                     if (DeleteConfirmationModel.State.Value == State.Confirmation) {
-                        SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                        SoundManager.Instance.PlaySe("Click");
                         Close();
                     }
                 })
@@ -75,7 +75,7 @@ namespace EditCard
             var active = DeleteConfirmationModel.State.Value == State.Confirmation;
             if (active) {
                 DOTween.To(() => _canvasGroup.alpha, (float a) => _canvasGroup.alpha = a, 1.0f, 0.3f);
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Confirm");
+                SoundManager.Instance.PlaySe("Confirm");
                 // Buttons start at zero scale so they pop in with an overshoot each time the
                 // dialog opens.
                 _okButton   .transform.localScale = Vector2.zero;

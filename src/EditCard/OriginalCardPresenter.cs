@@ -96,7 +96,7 @@ namespace EditCard
             var isMax = (EditCardModel.Cards.Count >= 100);
             if (isMax) {
                 _text.gameObject.SetActive(true);
-                _text.text = string.Format(SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("overMaxNumOfOriginal"), 100);
+                _text.text = string.Format(LocalizeManager.Instance.Localize("overMaxNumOfOriginal"), 100);
                 _contentLayoutGroup.padding.top = 40;
             }
             else {

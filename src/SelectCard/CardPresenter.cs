@@ -63,7 +63,7 @@ namespace SelectCard
             {
                 // The click sound plays even when the card is not added, because the voice still
                 // plays for a full row or a large card.
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+                SoundManager.Instance.PlaySe("Click");
 
                 PlayVoice();
                 SelectedToBigCard();
@@ -72,7 +72,7 @@ namespace SelectCard
             // Only large cards show this button, so the removal below always targets the row.
             _cancelButton.OnClickAsObservable().Subscribe(_ =>
             {
-                SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Remove", 0.4f, false, true);
+                SoundManager.Instance.PlaySe("Remove", 0.4f, false, true);
 
                 RemoveCard();
             });
@@ -111,8 +111,8 @@ namespace SelectCard
         /// </summary>
         private void PlayVoice()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Clear();
-            SingletonMonoBehaviour<SoundManager>.Instance.CardQueue.Add(_card);
+            SoundManager.Instance.CardQueue.Clear();
+            SoundManager.Instance.CardQueue.Add(_card);
         }
 
         /// <summary>

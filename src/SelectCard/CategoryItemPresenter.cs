@@ -62,7 +62,7 @@ namespace SelectCard
         {
             if(Category.Value == null) { return; }
 
-            _text.text = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize(Category.Value.category);
+            _text.text = LocalizeManager.Instance.Localize(Category.Value.category);
             
             switch(Category.Value.category)
             {
@@ -97,7 +97,7 @@ namespace SelectCard
 
         private void ChooseCategory()
         {
-            SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+            SoundManager.Instance.PlaySe("Click");
             CategoryModel.SelectedCategory.Value = Category.Value;
             // Stores the tab position so the selection can be restored; it becomes -1 if the
             // category is not in Categories.

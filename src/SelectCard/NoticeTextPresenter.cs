@@ -17,7 +17,7 @@ namespace SelectCard
         {
             base.Awake();
 
-            ExplanationForCreatingCard = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("simpleExplanationForCreatingCard");
+            ExplanationForCreatingCard = LocalizeManager.Instance.Localize("simpleExplanationForCreatingCard");
             CategoryModel.SelectedCategory.Subscribe(UpdateAvailabilityByCategory).AddTo(this);
         }
     }

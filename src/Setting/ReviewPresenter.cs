@@ -41,7 +41,7 @@ namespace Setting
 
         void OnClickReview()
         {
-            SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Dog");
+            Common.SoundManager.Instance.PlaySe("Dog");
             // One chain only: both buttons stop answering once either is tapped.
             _commentButton.interactable = false;
             _dogButton.interactable = false;
@@ -68,11 +68,11 @@ namespace Setting
             // come from localized strings.
             if (Application.platform == RuntimePlatform.Android)
             {
-                url = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("GooglePlayURL");
+                url = LocalizeManager.Instance.Localize("GooglePlayURL");
             }
             else
             {
-                url = SingletonMonoBehaviour<LocalizeManager>.Instance.Localize("AppStoreURL");
+                url = LocalizeManager.Instance.Localize("AppStoreURL");
             }
 
             Application.OpenURL(url);

@@ -20,7 +20,7 @@ namespace Settings
       // as well.
       _button.OnClickAsObservable().DelayFrame(Common.AppConfig.ClickDelay).Subscribe(_ =>
       {
-        SingletonMonoBehaviour<SoundManager>.Instance.PlaySe("Click");
+        SoundManager.Instance.PlaySe("Click");
         SettingsModel.IsChoosingLanguage.Value = true;
       }).AddTo(this);
     }

@@ -28,7 +28,7 @@ namespace Settings
                 .DelayFrame(Common.AppConfig.ClickDelay)
                 .Subscribe(_ =>
                 {
-                    SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Click");
+                    Common.SoundManager.Instance.PlaySe("Click");
                     ChooseDeck();
                 })
                 .AddTo(this);

@@ -17,7 +17,7 @@ namespace Settings
                 .DelayFrame(Common.AppConfig.ClickDelay)
                 .Subscribe(_ =>
                 {
-                    SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Click");
+                    Common.SoundManager.Instance.PlaySe("Click");
                     // This flag is set before Main loads, so the new scene can already read it
                     // from the player data store.
                     Common.PlayerDataStore.Instance.IsCredit = true;

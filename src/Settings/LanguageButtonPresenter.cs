@@ -34,7 +34,7 @@ namespace Settings
             _button.OnClickAsObservable()
                 .Subscribe(_ =>
                 {
-                    SingletonMonoBehaviour<Common.SoundManager>.Instance.PlaySe("Click");
+                    Common.SoundManager.Instance.PlaySe("Click");
                     UpdateLanguage();
                 })
                 .AddTo(this);
@@ -44,7 +44,7 @@ namespace Settings
         {
             // The label uses the entry's own language rather than the current interface language,
             // so each entry names itself.
-            _text.text = SingletonMonoBehaviour<Common.LocalizeManager>.Instance.LocalizeWithLanguage("localize", language);
+            _text.text = Common.LocalizeManager.Instance.LocalizeWithLanguage("localize", language);
         }
 
         void UpdateLanguage()

@@ -19,7 +19,7 @@ namespace Settings
                 {
                     // The policy address is a localized string, so each language can open its own
                     // page. It opens after ClickDelay frames.
-                    Application.OpenURL(SingletonMonoBehaviour<Common.LocalizeManager>.Instance.Localize("policyURL"));
+                    Application.OpenURL(Common.LocalizeManager.Instance.Localize("policyURL"));
                 })
                 .AddTo(this);
 
