@@ -277,8 +277,7 @@ namespace Common
             }
             else
             {
-                float volume = _volume.Voice;
-                _voiceAudioSource.volume = volume;
+                _voiceAudioSource.volume = _volume.Voice;
             }
 
             _voiceAudioSource.loop = false;

@@ -37,8 +37,7 @@ namespace CreateCard {
 				// LoadImage resizes the placeholder 2x2 texture to the decoded photo size.
 				var tex = new Texture2D(2, 2);
 				tex.LoadImage(File.ReadAllBytes(OriginalCardManager.TempImageFile));
-				var sp = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), 0.5f * Vector2.one);
-				_image.sprite = sp;
+				_image.sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), 0.5f * Vector2.one);
 			}
 		}
 

@@ -40,8 +40,7 @@ namespace CreateCard
 
             if (isReached)
             {
-                var color = AppConfig.ThemeColor;
-                _backgroundImage.color = color;
+                _backgroundImage.color = AppConfig.ThemeColor;
             }
             else
             {

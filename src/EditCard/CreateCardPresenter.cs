@@ -74,7 +74,7 @@ namespace EditCard
         private void UpdateAvailability()
         {
             // Creation is disabled at 100 cards and is checked again whenever the count changes.
-            _button.interactable = EditCardModel.Cards.Count < 100;
+            _button.interactable = EditCardModel.Cards.Count < AppConfig.MaxOriginal;
         }
     }
 }

@@ -93,10 +93,10 @@ namespace EditCard
         {
             // At 100 cards the notice is shown and the top padding grows from 20 to 40 to make
             // room for it.
-            var isMax = (EditCardModel.Cards.Count >= 100);
+            var isMax = (EditCardModel.Cards.Count >= AppConfig.MaxOriginal);
             if (isMax) {
                 _text.gameObject.SetActive(true);
-                _text.text = string.Format(LocalizeManager.Instance.Localize("overMaxNumOfOriginal"), 100);
+                _text.text = string.Format(LocalizeManager.Instance.Localize("overMaxNumOfOriginal"), AppConfig.MaxOriginal);
                 _contentLayoutGroup.padding.top = 40;
             }
             else {

@@ -69,7 +69,7 @@ namespace Main
             
             // Fills over MaxSeconds with OutQuad, fast at first and slowing near full. The gauge
             // hides itself on completion.
-            _gaugeImage.DOFillAmount(1f, (float)TimeGaugeModel.MaxSeconds).SetEase(Ease.OutQuad).OnComplete(() =>
+            _gaugeImage.DOFillAmount(1f, TimeGaugeModel.MaxSeconds).SetEase(Ease.OutQuad).OnComplete(() =>
             {
                 this.gameObject.SetActive(false);
             });

@@ -69,20 +69,20 @@ namespace SelectCard
                 case "original":
                     _image.sprite = Resources.Load<Sprite>("Sprites/Picture");
                     _image.rectTransform.sizeDelta = new Vector2(20.0f, 20.0f);
-                    _image.color = new Color(0f, 0f, 0f, 1f);
+                    _image.color = Color.black;
                     break;
                     
                 case "history":
                     _image.sprite = Resources.Load<Sprite>("Sprites/History");
                     _image.rectTransform.sizeDelta = new Vector2(20.0f, 20.0f);
-                    _image.color = new Color(0f, 0f, 0f, 1f);
+                    _image.color = Color.black;
                     break;
 
                 default:
                     var card = CardManager.CategorizedCards(Category.Value.category).First();
                     _image.sprite = SpriteManager.GetSprite(card);
                     _image.rectTransform.sizeDelta = new Vector2(28.0f, 28.0f);
-                    _image.color = new Color(1f, 1f, 1f, 1f);
+                    _image.color = Color.white;
                     break;
             }
         }

@@ -41,7 +41,7 @@ namespace SelectCard
             instObj.GetComponent<CardPresenter>().SetAttribute(card, _content.transform, isSelectedCard: false);
 
             //追加したボタンはデフォルトでは下に表示されるので、ちょっと上に持ってくる
-            _content.GetComponent<RectTransform>().transform.DOLocalMoveY(-120.0f, 0.0f);
+            _content.transform.DOLocalMoveY(-120.0f, 0.0f);
         }
 
         private void ResetDeck()

@@ -26,7 +26,7 @@ namespace SelectCard
         private void Awake()
         {
             _content = this.gameObject.Descendants().Where(x => x.name == "Content").First();
-            _grid = _content.gameObject.GetComponent<GridLayoutGroup>();
+            _grid = _content.GetComponent<GridLayoutGroup>();
             _background = this.gameObject.Descendants().Where(x => x.name == "Background").First();
 
             BigCardModel.Cards.ObserveAdd().Subscribe(e =>
@@ -71,7 +71,7 @@ namespace SelectCard
             _grid.enabled = false;
 
             // Every tween sits at time 0, so shrinking and sliding run together for 0.2 seconds.
-            _sequence.Insert(0, _content.transform.GetChild(index).transform.DOScale(Vector2.zero, 0.2f));
+            _sequence.Insert(0, _content.transform.GetChild(index).DOScale(Vector2.zero, 0.2f));
 
             for (int i = 0; i < _content.transform.childCount; i++)
             {
@@ -79,7 +79,7 @@ namespace SelectCard
                 // earlier; for index 2, child 3 moves to slot 2.
                 if (i <= index) { continue; }
 
-                _sequence.Insert(0, _content.transform.GetChild(i).transform.DOMove(_background.transform.GetChild(i - 1).transform.position, 0.2f));
+                _sequence.Insert(0, _content.transform.GetChild(i).DOMove(_background.transform.GetChild(i - 1).position, 0.2f));
             }
 
             //削除してからOnCompleteで破棄する。これしておかないと、DOMoveがtargetがNullになってしまう

@@ -36,10 +36,8 @@ namespace SelectCard
             // Order is fixed: history at 0, original at 1, then built-in categories, which the
             // saved tab index relies on.
             CategoryModel.Categories.Clear();
-            var category1 = new Category("history");
-            CategoryModel.Categories.Add(category1);
-            var category2 = new Category("original");
-            CategoryModel.Categories.Add(category2);
+            CategoryModel.Categories.Add(new Category("history"));
+            CategoryModel.Categories.Add(new Category("original"));
             foreach (var category in CategoryManager.CategoryList) CategoryModel.Categories.Add(category);
             // The saved tab index is clamped to the last tab, e.g. saved 9 with 6 tabs gives 5; a
             // negative saved index is not clamped.

@@ -53,9 +53,7 @@ namespace Settings
 
         void Start()
         {
-            var list = AppConfig.LanguageList;
-
-            foreach (SystemLanguage language in list)
+            foreach (var language in AppConfig.LanguageList)
             {
                 var button = Instantiate(Resources.Load<GameObject>("Prefabs/LanguageButton"));
                 button.transform.SetParent(transform);
