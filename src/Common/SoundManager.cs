@@ -74,12 +74,12 @@ namespace Common
             {
                 if (Application.platform == RuntimePlatform.Android)
                 {
-                    var nativeDialog = new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.TtsManagerPlugin");
-                    var UnityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                    var context = UnityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
+                    var ttsPlugin = new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.TtsManagerPlugin");
+                    var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                    var context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
                     context.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                     {
-                        nativeDialog.CallStatic("initialize", context);
+                        ttsPlugin.CallStatic("initialize", context);
                     }));
                 }
             }

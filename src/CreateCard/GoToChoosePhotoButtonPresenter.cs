@@ -41,8 +41,8 @@ namespace CreateCard
                             var nativeDialog =
                                 new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker");
                             {
-                                var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                                var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
+                                var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                                var context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
                                 // The native call must run on the Android UI thread, so it is
                                 // posted through the current activity.
@@ -84,16 +84,16 @@ namespace CreateCard
                     case RuntimePlatform.IPhonePlayer:
                         break;
                     case RuntimePlatform.Android:
-                        var nativeDialog =
+                        var cameraRoll =
                             new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.CameraRoll");
                         {
-                            var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                            var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
+                            var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                            var context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 
                             context.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                             {
-                                nativeDialog.CallStatic("openCameraRoll", context);
-                                nativeDialog.Dispose();
+                                cameraRoll.CallStatic("openCameraRoll", context);
+                                cameraRoll.Dispose();
                             }));
                         }
 

@@ -40,8 +40,8 @@ namespace CreateCard
                             var nativeDialog =
                                 new AndroidJavaClass("jp.co.zaltalix.cardtalk.androidlibrary.PermissionChecker");
                             {
-                                var obj = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                                var context = obj.GetStatic<AndroidJavaObject>("currentActivity");
+                                var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                                var context = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
         
                                 context.Call("runOnUiThread", new AndroidJavaRunnable(() =>
                                 {

@@ -134,9 +134,9 @@ namespace CreateCard {
 
 			var samples = OriginalCardManager.ReadAllBytes(OriginalCardManager.TempAudioFile);
 			// Playback assumes mono at MaxFreq, matching how the samples were saved.
-			var ret = AudioClip.Create("tmp", samples.Length, 1, SoundManager.Instance.MaxFreq, false);
-			ret.SetData(samples, 0);
-			SoundManager.Instance.PlayClip(ret);
+			var clip = AudioClip.Create("tmp", samples.Length, 1, SoundManager.Instance.MaxFreq, false);
+			clip.SetData(samples, 0);
+			SoundManager.Instance.PlayClip(clip);
 		}
 
 		private void StopVoice() {

@@ -174,8 +174,8 @@ namespace CreateCard
                         SaveTexture(bytes, appName, bytes.Length);
                         break;
                     case RuntimePlatform.Android:
-                        var javaClass = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-                        var activity = javaClass.GetStatic <AndroidJavaObject> ("currentActivity");
+                        var unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+                        var activity = unityPlayer.GetStatic <AndroidJavaObject> ("currentActivity");
                         var plugin = new AndroidJavaObject("jp.co.zaltalix.cardtalk.androidlibrary.CameraRoll");
                         plugin.CallStatic("saveTexture", activity, appName, bytes);
                         break;
