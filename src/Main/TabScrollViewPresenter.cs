@@ -13,7 +13,6 @@ namespace Main
         private GameObject _content;
         private RectTransform _canvasRectTransform;
         private GridLayoutGroup _contentGridLayoutGroup;
-        private RectTransform _contentRectTransform;
         private ScrollRect _scrollRect;
         
         private void Awake()
@@ -22,7 +21,6 @@ namespace Main
             _canvasRectTransform = GameObject.Find("Canvas").GetComponent<RectTransform>();
             _content = gameObject.Descendants().First(x => x.name == "Content");
             _contentGridLayoutGroup = _content.GetComponent<GridLayoutGroup>();
-            _contentRectTransform = _content.GetComponent<RectTransform>();
             // Tabs left in the prefab are removed; Destroy is deferred to the end of the frame.
             ResetTabItems();
             // Only adds are watched, so clearing Categories leaves existing tab objects in place.

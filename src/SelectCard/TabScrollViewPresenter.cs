@@ -17,7 +17,6 @@ namespace SelectCard
         private GameObject _content;
         private RectTransform _canvasRectTransform;
         private GridLayoutGroup _contentGridLayoutGroup;
-        private RectTransform _contentRectTransform;
         private ScrollRect _scrollRect;
 
         private void Awake()
@@ -28,7 +27,6 @@ namespace SelectCard
             _canvasRectTransform = GameObject.Find("Canvas").GetComponent<RectTransform>();
             _content = this.gameObject.Descendants().Where(x => x.name == "Content").First();
             _contentGridLayoutGroup = _content.GetComponent<GridLayoutGroup>();
-            _contentRectTransform = _content.GetComponent<RectTransform>();
 
             CategoryModel.Categories.ObserveAdd().Subscribe(e =>
             {
