@@ -69,7 +69,8 @@ public class CreateCardTests
         Assert.DoesNotContain("FinishButton", screens[8]);
         Assert.Contains("FinishButton \"Finish\" [button]", screens[9]);
         Assert.DoesNotContain("FinishButton", screens[10]);
-        Assert.True(Voice(app).Length > 0 && Voice(app).All(sample => sample == 0));
+        var samples = Voice(app);
+        Assert.True(samples.Length > 0 && samples.All(sample => sample == 0));
     }
 
     [Fact]
